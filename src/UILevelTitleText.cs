@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UILevelTitleText : UIMainMenuText 
+{
+
+	void Start()
+	{
+		Text text = GetComponent<Text> ();
+		text.text = LevelSelectButton.CreateLevelText (SingletonMonoBehaviour<GameData>.Instance.LocalData.SelectedLevel, m_messageType);
+		// The text is set once on start, so the component removes itself afterwards.
+		Destroy (this);
+	}
+}
