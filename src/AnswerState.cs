@@ -234,7 +234,7 @@ public class AnswerState : IState<GameStateManager.States>
 		m_adventurere.transform.position = startRoom.transform.position;
 		m_adventurere.transform.LookAt(nextRoom.transform.position);
 
-		m_map2D.MoveAdventurer(0);
+		m_map2D.MoveAdventurer(0, 0);
 
 		m_adventurere2D.transform.LookAt(m_map2D.GetTile(nextRoom.Index).MyTransform);
 

@@ -33,10 +33,10 @@ public class ItemRecorder : MonoBehaviour {
     #region Unity Callbacks
 
     /// <summary>
-    /// Populate mode neither records nor replays, so the recorder removes itself.
+    /// None mode neither records nor replays, so the recorder removes itself.
     /// </summary>
     void Start() {
-        if (SingletonMonoBehaviour<GameData>.Instance.LocalData.ObjectRecordMode == GameData.ObjectModes.POPULATE) {
+        if (SingletonMonoBehaviour<GameData>.Instance.LocalData.ObjectRecordMode == LocalData.MapObjectRecordMode.None) {
             Destroy(this);
             return;
         }

@@ -28,6 +28,7 @@ public class MessageDataTable
 		RemainingSeconds,
 		Close,
 		TapToPause,
+		SIMPLE,
 		Max,
 	}
 

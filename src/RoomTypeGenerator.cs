@@ -24,6 +24,29 @@ public class RoomTypeGenerator
 	public const int _T_END				= 14;
 
 	/// <summary>
+	/// Room shapes by ID, named by their open sides (MapData's automatic maze conversion).
+	/// </summary>
+	public enum RoomType
+	{
+		Cross = _CROSS,
+		Edge_Bottom = _DEAD_END_START,
+		Edge_Left,
+		Edge_Top,
+		Edge_Right,
+		Straight_Horizontal = _STRAIGHT_SIDE,
+		Straight_Vertical = _STRAIGHT_UP_DOWN,
+		Corner_TopLeft = _L_START,
+		Corner_TopRight,
+		Corner_BottomLeft,
+		Corner_BottomRight,
+		T_Intersection_Face_Top = _T_START,
+		T_Intersection_Face_Right,
+		T_Intersection_Face_Bottom,
+		T_Intersection_Face_Left,
+		Empty = _EMPTY,
+	}
+
+	/// <summary>
 	/// Position in this array plus _DEAD_END_START gives the ID. For example, Left gives 2.
 	/// </summary>
 	public static UINode.Directions[] DEAD_END_DIRECTION_ORDERS = new UINode.Directions[]

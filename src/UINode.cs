@@ -1,3 +1,4 @@
+using Game.Map.Editor;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;

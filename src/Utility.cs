@@ -10,6 +10,7 @@ public static class Utility
 	/// </summary>
 	public static Vector3 UpVector = new Vector3( 0, 0, -1 );
 	public static Vector3 DownVector = new Vector3( 0, 0, 1 );
+	public const float BUTTON_FADE_DURATION = GameDefine.FADE_DURATION;
 
 
 	/// <summary>
