@@ -6,7 +6,8 @@ namespace UnityEngine.UI.Extensions
 {
     /// <summary>
     /// Keeps a current page over the children of its content and raises the page-changed event
-    /// on each change; Direction is +1 or -1, the way the last change went.
+    /// on each change; Direction is +1 or -1, the way the last drag went (0 before any drag:
+    /// NextScreen/PreviousScreen called from code leave it, as LevelButtonRoot's setup expects).
     /// </summary>
     public class HorizontalScrollSnap : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
@@ -48,7 +49,6 @@ namespace UnityEngine.UI.Extensions
                 return;
             }
             CurrentPage = page;
-            Direction = direction;
             OnSelectionPageChangedEvent.Invoke();
         }
 
@@ -71,10 +71,12 @@ namespace UnityEngine.UI.Extensions
             float delta = eventData.position.x - m_dragStart.x;
             if (delta <= -_swipeThreshold)
             {
+                Direction = 1;
                 NextScreen();
             }
             else if (delta >= _swipeThreshold)
             {
+                Direction = -1;
                 PreviousScreen();
             }
         }

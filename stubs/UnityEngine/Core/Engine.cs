@@ -121,7 +121,7 @@ namespace UnityEngine
             for (int i = 0; i < count; ++i)
             {
                 var behaviour = s_components[i] as MonoBehaviour;
-                if (behaviour != null && behaviour.m_engineStarted && IsRunning(behaviour))
+                if (behaviour != null && behaviour.m_engineStarted && IsRunning(behaviour) && !IsDestroyPending(behaviour))
                 {
                     Call(behaviour, message);
                 }
