@@ -282,7 +282,7 @@ public class RoomTypeGenerator
 		{
 			return ConvertTToMirrorID( id );
 		}
-		if ( IsStraightID( id ) )
+		if ( IsStraightID( id ) || id == _CROSS )
 		{
 			return id;
 		}

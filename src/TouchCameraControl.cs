@@ -46,6 +46,7 @@ public class TouchCameraControl : MonoBehaviour {
 				UpdateMove (touches);
 			}
 		}
+		UpdateScroll();
 	}
 
 	/// <summary>

@@ -352,6 +352,16 @@ public class AnswerResultTests
         Input.gyro.attitude = Quaternion.AngleAxis(30, Vector3.forward) * upright;
         Host.Step();
         Near(new Vector3(-0.5f, 0, Mathf.Sqrt(0.75f)), camera.transform.forward);
+
+        // A fast drag, once released, glides on and eases to a stop.
+        arrow.StopCamera();
+        Input.SetTouches(new Touch { phase = TouchPhase.Moved, deltaPosition = new Vector2(-600, 0), deltaTime = Host.Frame });
+        Host.Step();
+        Input.SetTouches(new Touch { phase = TouchPhase.Ended });
+        Host.Step();
+        float released = camera.transform.localPosition.x;
+        Host.Step(90);
+        Assert.InRange(camera.transform.localPosition.x - released, 2f, 3f);
         Host.AssertNoErrors();
     }
 

@@ -275,6 +275,20 @@ public class MapDataTests
     }
 
     [Fact]
+    public void ReverseModeMirrorsEveryRoomIdCrossIncluded()
+    {
+        Boot();
+        GameData.Instance.LocalData.GameMode = GameDefine.GameMode.Reverse;
+        var grid = new string[1, 16];
+        for (int id = 0; id < 16; ++id) grid[0, id] = id.ToString();
+        var reader = new CSVReader("//", false);
+        reader.SetData(grid);
+        var data = new MapData(reader);
+        Assert.Equal(Enumerable.Range(0, 16).Select(x => 15 - x).Select(id => id == 15 ? 15 : IdOf(Sides[id].Select(p => new Point(-p.X, p.Y)))),
+            Enumerable.Range(0, 16).Select(x => data.GetData(x, 0).Type));
+    }
+
+    [Fact]
     public void LevelSettingTableHoldsALevelAndRoomCountRowPerLevel()
     {
         Boot();
