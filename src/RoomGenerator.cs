@@ -163,7 +163,7 @@ public class RoomGenerator : MonoBehaviour
 
 			target = Instantiate(roomList[instantiateIndex]).transform;
 			target.SetParent(connector);
-			// Mended: the tile is moved onto the doorway before the checks below read its connectors' positions.
+			// The tile sits on the doorway before the checks below read its connectors' positions.
 			target.localPosition = Vector3.zero;
 			
 			Room room = target.GetComponent<Room>();
