@@ -1,5 +1,8 @@
 using System.IO;
 
+/// <summary>
+/// Joins directory and file names into the save file paths.
+/// </summary>
 public static class FilePathUtil
 {
     public static string Combine(string directory, string fileName)

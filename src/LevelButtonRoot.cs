@@ -222,9 +222,9 @@ public class LevelButtonRoot : MonoBehaviour
     }
     int GetStartPageNumber()
     {
-        // Integer division happens before rounding, so levels 0 to 7 map to page 0 and levels 8 to
-        // 15 map to page 1.
-        int level = Mathf.Clamp(GameData.Instance.LocalData.SelectedLevel, 0, int.MaxValue);
+        // Levels are numbered from 1 (0 is the tutorial), so levels 0 to 8 map to page 0 and levels
+        // 9 to 16 map to page 1.
+        int level = Mathf.Clamp(GameData.Instance.LocalData.SelectedLevel - 1, 0, int.MaxValue);
         int page = Mathf.RoundToInt(level / 8);
         return page;
     }

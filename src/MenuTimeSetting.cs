@@ -118,6 +118,7 @@ public class MenuTimeSetting : MonoBehaviour
         if (oldTime != CurrentDuration)
         {
             LocalyticsUnity.Localytics.TagEvent("TimeSetting " + CurrentDuration, null, 0);
+            oldTime = CurrentDuration;
         }
         GameData.Instance.LocalData.ConfigViewDuration = CurrentDuration;
     }

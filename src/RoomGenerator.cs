@@ -192,8 +192,9 @@ public class RoomGenerator : MonoBehaviour
 			// Can't find proper place to connect, or, connector faces wall
 			if (!success || !room.IsRoomInValidPlace(targetConnector))
 			{
-				// Rejected tiles are destroyed and that pool index is ruled out for this doorway.
-				Destroy(target.gameObject);
+				// Rejected tiles are destroyed at once, so later passes never walk into them, and that
+				// pool index is ruled out for this doorway.
+				DestroyImmediate(target.gameObject);
 				target = null;
 				targetConnector = null;
 

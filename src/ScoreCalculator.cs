@@ -1,5 +1,8 @@
 using UnityEngine;
 
+/// <summary>
+/// Turns what is left of a time trial into its score.
+/// </summary>
 public static class ScoreCalculator
 {
     /// <summary>

@@ -97,8 +97,7 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
         }
     }
 
-    //--------------------------------------------------------------------
-    // BGM
+    #region BGM
 
     /// <summary>
     /// Starts the BGM from silence, fading in over fadeDuration seconds.
@@ -125,8 +124,9 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
         m_bgmVolumeTweener.Start(m_bgmSource.volume, 0f, fadeDuration, m_bgmSource.Stop);
     }
 
-    //--------------------------------------------------------------------
-    // SE
+    #endregion BGM
+
+    #region SE
 
     public void PlaySE(SEType type, bool isLoop = false)
     {
@@ -148,8 +148,9 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
         m_seSources[(int)type].Stop();
     }
 
-    //--------------------------------------------------------------------
-    // Voice
+    #endregion SE
+
+    #region Voice
 
     /// <summary>
     /// Loads the voice in the current language (Utility.GetVoicePath) and plays it on its own source.
@@ -200,4 +201,6 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
         Destroy(source);
         m_voiceSources.Remove(type);
     }
+
+    #endregion Voice
 }

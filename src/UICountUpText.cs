@@ -32,13 +32,13 @@ public class UICountUpText : MonoBehaviour {
 
     private IEnumerator CountUp() {
         // Step grows with the target so the count takes roughly m_durationFrames frames. Example:
-        // target 600 over 60 frames steps by 11. The final value shown is the last step below the
-        // target, not the target itself.
+        // target 600 over 60 frames steps by 11. The count ends showing the target itself.
         for (int i = 0; i < m_target; i += 1 + (m_target / m_durationFrames)) {
             m_text.text = i.ToString();
 
             yield return new WaitForEndOfFrame();
         }
+        m_text.text = m_target.ToString();
 
         if (m_onCountupEndEvent != null) {
             m_onCountupEndEvent.Invoke();

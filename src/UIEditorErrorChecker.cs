@@ -178,11 +178,11 @@ public class UIEditorErrorChecker : System.IDisposable
 			}
         }
 
-        // A wrong start count adds a message but returns false, so on its own it does not block
-        // saving.
+        // Exactly one start is required, as for the goal.
         if(counter != 1)
         {
             message += "- There are " + counter.ToString() + " Start \n";
+            return true;
         }
 
         return false;

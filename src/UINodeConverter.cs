@@ -84,6 +84,7 @@ public class UINodeConverter : UIEditorMapGenerator
 		m_isOverWrite	= true;
 		m_fileName		= fileName;
 		_ConvertNodes();
+		m_fileName		= DefaultFilenName;
 	}
 
 	private void CreateOutput(string[,] data)

@@ -410,12 +410,12 @@ public class ViewingState : IState<GameStateManager.States>
     }
 
     /// <summary>
-    /// WasSkipped is set after OnTimeUp, so the state change made there sees the old value.
+    /// WasSkipped is set before OnTimeUp, so the state change made there sees the skip.
     /// </summary>
     public void EndView()
     {
-        OnTimeUp();
         WasSkipped = true;
+        OnTimeUp();
     }
 
     public void AddTime(float amountToAdd)

@@ -19,7 +19,6 @@ public class iTween : MonoBehaviour
     enum Kind { Move, Scale }
 
     Kind m_kind;
-    bool m_isLocal;
     bool m_isStopped;
     float m_time;
     float m_elapsed;
@@ -67,7 +66,6 @@ public class iTween : MonoBehaviour
 
         var tween = target.AddComponent<iTween>();
         tween.m_kind = kind;
-        tween.m_isLocal = args.ContainsKey("islocal") && (bool)args["islocal"];
         tween.m_time = args.ContainsKey("time") ? Convert.ToSingle(args["time"]) : 1.0f;
         tween.m_easeType = ReadEaseType(args["easetype"]);
         tween.m_onComplete = args["oncomplete"] as string;
@@ -85,8 +83,7 @@ public class iTween : MonoBehaviour
         {
             return (EaseType)value;
         }
-        var name = value as string;
-        return name != null ? (EaseType)Enum.Parse(typeof(EaseType), name) : EaseType.linear;
+        return EaseType.linear;
     }
 
     Vector3 Current
@@ -94,12 +91,11 @@ public class iTween : MonoBehaviour
         get
         {
             if (m_kind == Kind.Scale) return transform.localScale;
-            return m_isLocal ? transform.localPosition : transform.position;
+            return transform.position;
         }
         set
         {
             if (m_kind == Kind.Scale) transform.localScale = value;
-            else if (m_isLocal) transform.localPosition = value;
             else transform.position = value;
         }
     }

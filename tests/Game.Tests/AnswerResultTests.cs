@@ -251,9 +251,9 @@ public class AnswerResultTests
             return menu.Get<AnswerButton>("m_answerButton").gameObject.activeSelf;
         });
         Assert.Equal(treasure, shown);
-        // Counted up in steps of 1 + target / 60 frames, to the last step below the target.
+        // Counted up in steps of 1 + target / 60 frames, ending on the target that was saved.
         Assert.Equal(mode == Mode.Time, score != null);
-        if (score != null) Assert.Equal(new[] { 235, 26255 }, new[] { int.Parse(time), int.Parse(score) });
+        if (score != null) Assert.Equal(new[] { 240, 26666 }, new[] { int.Parse(time), int.Parse(score) });
         // Grown to its parent's rect at its centre; then the entry tween played backwards to the colour it entered from.
         Assert.Equal(new Vector2(800, 600), ((RectTransform)image.transform).sizeDelta);
         Near(Vector3.zero, image.transform.localPosition);

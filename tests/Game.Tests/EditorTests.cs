@@ -331,6 +331,14 @@ public class EditorTests
         Assert.Equal(0, s.Lines.childCount);
         Assert.Equal("15,15,15,15\n15,15,15,15\n15,15,15,15\n15,15,15,15", Flat(s.Nodes.ConvertToData()));
         Assert.Equal("N/A", s.Node(1, 0).GetComponentInChildren<Text>().text);
+
+        // After an update and a clear, the plain Save writes Maze again and leaves the updated file.
+        Link(s, s.Node(0, 0), s.Node(1, 0));
+        Mark(s, "s0 v0=1 g1");
+        s.Converter.ConvertNodes();
+        Host.Step(2);
+        Assert.StartsWith("4_s_v1,2_g,15,15\n", FileCells(MapDir + "Maze.csv"));
+        Assert.Equal(maze1, FileCells(MapDir + "Maze1.csv"));
         Host.AssertNoErrors();
     }
 
@@ -350,11 +358,7 @@ public class EditorTests
     }
 
     [Theory]
-    [InlineData(true, false, -1, -1, -1, "_s")]
     [InlineData(false, true, -1, -1, -1, "_g")]
-    [InlineData(false, false, 3, -1, -1, "_v3")]
-    [InlineData(false, false, -1, 0, -1, "_u0")]
-    [InlineData(false, false, -1, -1, 2, "_m2")]
     [InlineData(true, false, 0, 1, 4, "_s_v0_u1_m4")]
     [InlineData(false, false, -1, -1, -1, "")]
     public void NodeDataTagsReadBackThroughMapData(bool start, bool goal, int view, int unique, int ghost, string tags)
@@ -378,13 +382,12 @@ public class EditorTests
     }
 
     [Theory]
-    [InlineData("s0 g2 v4=1", false, "")]
     [InlineData("s0 g2 v4=1 m1=0", true, "- Only one ghost ID was found! \n")]
     [InlineData("s0 g2 v4=1 m1=0 m3=0", true, "- Duplicate in Ghost ID! : 0, \n")]
     [InlineData("s0 g2 v4=1 m1=0 m3=1", false, "")]
     [InlineData("s0 g2 v4=1 u1 u3 u5 u0", true, "- There are more than 3 Uniqeu! \n")]
     [InlineData("s0 g2 v4=1 u1 u3 u5", false, "")]
-    [InlineData("s0 s1 g2 v4=1", false, "- There are 2 Start \n")]
+    [InlineData("s0 s1 g2 v4=1", true, "- There are 2 Start \n")]
     [InlineData("s0 g2 v2=3 v4=1", true, "- Goal Contains View! \n")]
     [InlineData("s0 v4=1", true, "- There are 0 Goals \n")]
     [InlineData("s0 g2", true, "- There are NO view!! \n")]

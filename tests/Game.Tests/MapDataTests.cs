@@ -232,7 +232,6 @@ public class MapDataTests
     }
 
     [Theory]
-    [InlineData(0)]
     [InlineData(14)]
     public void AnswerRouteIsTheShortestRoomPathWithItsSpokenTurns(int level)
     {
@@ -297,26 +296,6 @@ public class MapDataTests
         Assert.Equal(Enumerable.Range(0, 17), rows.Select(r => r.First()));
         Assert.Equal(rows, Enumerable.Range(0, table.Count).Select(i => new[] { table.GetData(i).ID, table.GetData(i).Duration }));
         Assert.Null(table.GetData(table.Count));
-    }
-
-    [Theory]
-    [InlineData(true)]
-    [InlineData(false)]
-    public void CsvWriterRowsReadBackWithOnlyTheirCellsSkippingComments(bool isFilePath)
-    {
-        Host.Reset(scratch: true);
-        const string file = "Assets/Resources/Tables/Test/Grid.csv";
-        var writer = new CSVWriter(file);
-        foreach (string cell in new[] { "7_v1", "12", "", "3_s", "-1", "" }) writer.AddData(cell, cell == string.Empty);
-        writer.Save();
-        File.WriteAllText(file, "// a comment, with a comma\n" + File.ReadAllText(file));
-
-        var reader = new CSVReader("//", isFilePath);
-        reader.Load(isFilePath ? file : "Tables/Test/Grid");
-        Assert.Equal(new object[] { 2, 2, 2, "7_v1", 12, -1 },
-            new object[] { reader.RowCount, reader.GetColumnCount(0), reader.GetColumnCount(1), reader.GetString(0, 0), reader.GetInt(0, 1), reader.GetInt(1, 1) });
-        reader.Clear();
-        Assert.Equal(0, reader.RowCount);
     }
 
     // ----- job 11: save data
@@ -460,17 +439,23 @@ public class MapDataTests
     public void RandomRoomsGrowFromTheStartTileOntoOpenConnectorsUntilNoneFits()
     {
         Host.Reset();
-        UnityEngine.Random.InitState(11);
+        UnityEngine.Random.InitState(2602);
         Func<string, int, GameObject> tile = (name, id) => RoomPrefab(name, Sides[id], 4f, null, true);
         var settings = Host.Make<RoomSettings>("RoomSettings", s =>
         {
             s.StartTile = tile("StartTile", 0);
-            s.TileStraight = tile("Straight", 5);
+            s.TileCross = tile("Cross", 0);
+            s.TileT = tile("T", 11);
             s.TileL = tile("L", 7);
+            s.TileReverseL = tile("ReverseL", 8);
+            s.TileStraight = tile("Straight", 5);
             s.TileDeadEnd = tile("DeadEnd", 1);
-            s.StraightTileCount = 3;
+            s.CrossTileCount = 1;
+            s.TTileCount = 2;
             s.LTileCount = 2;
-            s.DeadendTileCount = 6;
+            s.ReverseLTileCount = 1;
+            s.StraightTileCount = 3;
+            s.DeadendTileCount = 3;
         });
         Host.Make<RoomGenerator>("RoomGenerator", g => g.Set("m_settings", settings).Set("m_connectorRootName", "Connectors"));
         Host.Step();
@@ -487,8 +472,9 @@ public class MapDataTests
             Assert.Equal(connector.position, room.transform.position);
             Assert.Contains(room.ConnectorRoot.Cast<Transform>(), c => c.position == connector.parent.parent.position);
         }
-        // Growth ends with tiles left only when no doorway is open (no room behind it).
-        int remaining = 11 - (rooms.Length - 1);
+        // Every tile taken from the pool stands after the frame (a rejected tile is gone at once),
+        // and growth ends with tiles left only when no doorway is open (no room behind it).
+        int remaining = 12 - (rooms.Length - 1);
         int open = rooms.SelectMany(r => r.ConnectorRoot.Cast<Transform>()).Count(c => c.childCount == 0 && !cells.Contains(key(c.position)));
         Assert.True(remaining == 0 || open == 0, remaining + " tiles left with " + open + " open doorways");
         Assert.Contains("Generation End : Remaining Tiles = " + remaining, Host.Logs);

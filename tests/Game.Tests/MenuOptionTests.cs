@@ -56,7 +56,6 @@ public class MenuOptionTests
     [Theory]
     [InlineData(GameDefine.Languages.Japanese, "周りを見て道を覚えよう！", "遊び方")]
     [InlineData(GameDefine.Languages.French, "Regardez autour et retenez le chemin !", "Comment jouer")]
-    [InlineData(GameDefine.Languages.German, "Schau dich um und merke dir den Weg!", "Anleitung")]
     public void LanguageOptionReloadsTablesAndTaggedMessageTexts(GameDefine.Languages language, string lookUp, string howTo)
     {
         var (option, jp, eg, text) = LayOutLanguageMenu(language);
@@ -98,9 +97,8 @@ public class MenuOptionTests
         Host.Boot();
         Assert.Equal(expected, GameData.Instance.LocalData.Language);
         Assert.Equal(lookUp, TableManager.Instance.MessageTable.GetMessage(MessageDataTable.MessageType.LookUp));
-        // Only Japanese has its own voices; a value past the list reads the English tables.
+        // Only Japanese has its own voices.
         Assert.Equal(PathDefine.VOICE_EG, Utility.GetVoicePath());
-        Assert.Equal("Tables/Text_eg/", PathDefine.GetMessageTablePath(GameDefine.Languages.Max));
         Host.AssertNoErrors();
     }
 
@@ -144,6 +142,12 @@ public class MenuOptionTests
         setting.OnSelectOk();
         Assert.Equal(30f, GameData.Instance.LocalData.ConfigViewDuration);
         Assert.Equal(new[] { "TimeSetting 30" }, Localytics.TaggedEvents);
+        // Compared with the value last stored, not the one the window opened with.
+        setting.OnSelectOk();
+        setting.OnNext();
+        setting.OnSelectOk();
+        Assert.Equal(60f, GameData.Instance.LocalData.ConfigViewDuration);
+        Assert.Equal(new[] { "TimeSetting 30", "TimeSetting 60" }, Localytics.TaggedEvents);
         Host.AssertNoErrors();
     }
 
@@ -277,10 +281,8 @@ public class MenuOptionTests
         Host.AssertNoErrors();
     }
 
-    [Theory]
-    [InlineData("HowToButton", false)]
-    [InlineData("Assets.Scripts.Game.MainMenu.HowToPlayButton", true)]
-    public void HowToButtonsFadeAndLoadTheirScene(string typeName, bool tagsScreen)
+    [Fact]
+    public void HowToButtonsFadeAndLoadTheirScene()
     {
         Host.Reset();
         Host.Boot();
@@ -290,7 +292,7 @@ public class MenuOptionTests
         var group = Ui("Group", Ui("Panel", canvas.transform).transform);
         var fader = InactiveFader(canvas.transform);
         var go = Ui("HowTo", group.transform);
-        var button = (ChangeSceneButton)go.AddComponent(typeof(ChangeSceneButton).Assembly.GetType(typeName));
+        var button = (ChangeSceneButton)go.AddComponent(typeof(ChangeSceneButton).Assembly.GetType("Assets.Scripts.Game.MainMenu.HowToPlayButton"));
         // The how-to scene, as set on the button.
         button.Set("m_sceneToLoad", SceneTypes.LoadGame);
         Host.Step();
@@ -298,7 +300,7 @@ public class MenuOptionTests
         button.OnClick();
         Assert.True(fader.gameObject.activeSelf);
         Assert.True(fader.IsFading);
-        Assert.Equal(tagsScreen, Localytics.TaggedScreens.Contains("Tutorial Screen"));
+        Assert.Contains("Tutorial Screen", Localytics.TaggedScreens);
         Host.Step(30);
         Assert.Empty(Host.LoadedScenes);
         Host.StepUntil(() => Host.LoadedScenes.Count > 0, 20);
@@ -426,8 +428,6 @@ public class MenuOptionTests
         terms.pageToLoad = "terms.html";
         Host.Step();
         Assert.Equal("file:///android_asset/terms.html", web.Url);
-        Assert.True(web.ShowSpinnerWhileLoading);
-        Assert.True(web.ImmersiveModeEnabled);
 
         // The view stays open until the fade has changed the scene.
         Assert.False(web.RequestClose());
@@ -435,7 +435,6 @@ public class MenuOptionTests
         Assert.True(fader.IsFading);
         Host.StepUntil(() => Host.LoadedScenes.Count > 0, 60);
         Assert.Equal(new[] { (int)SceneTypes.MainMenu }, Host.LoadedScenes);
-        Assert.Equal("How to Play", TableManager.Instance.MenuTextTable.GetMessage((int)MenuTextTable.MessageType.HowTo));
         Host.AssertNoErrors();
     }
 

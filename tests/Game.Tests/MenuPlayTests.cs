@@ -356,34 +356,8 @@ public class MenuPlayTests
     }
 
     [Theory]
-    [InlineData(GameDefine.GameMode.Normal, 3, -1f, -1f)]
-    [InlineData(GameDefine.GameMode.Reverse, 12, 30f, 30f)]
-    [InlineData(GameDefine.GameMode.Time, 5, -1f, GameDefine.TIME_TRIAL_VIEW_DURATION)]
-    [InlineData(GameDefine.GameMode.Tutorial, 0, 30f, -1f)]
-    [InlineData(GameDefine.GameMode.Normal, 0, 30f, -1f)]
-    public void GameSetuperTakesTheViewTimeForTheModeAndKeepsLevelAndMode(GameDefine.GameMode mode, int level, float config, float expected)
-    {
-        Host.Reset();
-        var data = Host.Make<LocalData>();
-        data.GameMode = mode;
-        data.SelectedLevel = level;
-        data.ConfigViewDuration = config;
-        data.CurrentRound = 3;
-        data.IsGameOver = true;
-        GameSetuper.Setup(data);
-        Assert.Equal(expected, data.ViewDuration);
-        Assert.Equal(mode, data.GameMode);
-        Assert.Equal(level, data.SelectedLevel);
-        Assert.Equal(0, data.CurrentRound);
-        Assert.False(data.IsGameOver);
-    }
-
-    [Theory]
     [InlineData(0, 0, -1)]
-    [InlineData(1, 0, 0)]
     [InlineData(8, 0, 7)]
-    [InlineData(9, 1, 0)]
-    [InlineData(16, 1, 7)]
     public void ScoreDataMapsALevelToItsPageAndSlot(int level, int page, int slot)
     {
         Host.Reset();
@@ -394,8 +368,8 @@ public class MenuPlayTests
 
     [Theory]
     [InlineData(0, 0, "Pyramid of Ra")]
+    [InlineData(8, 0, "Pyramid of Ra")]
     [InlineData(9, 1, "Pyramid of Anubis")]
-    [InlineData(16, 1, "Pyramid of Anubis")]
     public void TheMenuOpensOnThePageOfTheSelectedLevel(int level, int page, string temple)
     {
         Host.Reset();

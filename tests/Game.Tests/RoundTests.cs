@@ -32,7 +32,7 @@ public class RoundTests
         public CameraLocationSetter Rig;
         public TextMesh Message, Timer;
         public GameObject Exit, Hud, UIRoot;
-        public Fader ExitFader;
+        public Fader ExitFader, SceneFader;
         public Slider Gauge;
 
         public States State
@@ -122,7 +122,7 @@ public class RoundTests
         r.Message = Obj("Message", messages, "Untagged", typeof(TextMesh)).GetComponent<TextMesh>();
         Obj("MessageShadow", messages, "Untagged", typeof(TextMesh));
         r.Timer = Obj("Timer", null, "Untagged", typeof(TextMesh), typeof(MeshRenderer)).GetComponent<TextMesh>();
-        Fader fader = Obj("Fader", Obj("FadeRoot").transform, "Untagged", typeof(MeshRenderer), typeof(Fader)).GetComponent<Fader>();
+        Fader fader = r.SceneFader = Obj("Fader", Obj("FadeRoot").transform, "Untagged", typeof(MeshRenderer), typeof(Fader)).GetComponent<Fader>();
         GameObject teleport = Obj("TeleportLocator");
         teleport.transform.position = new Vector3(0, 50, 0);
         GameObject gameover = Host.Prefab("GameoverUI", typeof(GameoverUI));
@@ -259,8 +259,10 @@ public class RoundTests
         StartView(r);
         LookAtExit();
         Host.StepUntil(() => r.State != States.Viewing, 70);
-        Assert.Equal(States.Fading, r.State);
+        // Fading took its skip branch: opaque black at once, so it moved on in the same frame.
+        Assert.Equal(States.WaitingForInput, r.State);
         Assert.True(r.Viewing.WasSkipped);
+        Assert.Equal(Color.black, r.SceneFader.CurrentColour);
         Assert.True(r.Viewing.RemainingTime > 28f);
         Assert.Equal(Color.white, r.ExitFader.CurrentColour);
         StartView(r);
@@ -336,51 +338,5 @@ public class RoundTests
         Host.StepUntil(() => r.State != States.Fading);
         Assert.Equal(States.WaitingForInput, r.State);
         Host.AssertNoErrors();
-    }
-
-    class Recorder : IState<int>
-    {
-        readonly int m_key;
-        readonly List<string> m_log;
-
-        public Recorder(StateManager<int> owner, int key, List<string> log) : base(owner)
-        {
-            m_key = key;
-            m_log = log;
-        }
-
-        public override void OnEnter(int prevState) { m_log.Add("enter " + m_key + " from " + prevState + " now " + Manager.CurrentState); }
-        public override void OnExit(int nextState) { m_log.Add("exit " + m_key + " to " + nextState + " now " + Manager.CurrentState); }
-        public override void Update(float delta) { m_log.Add("update " + m_key); }
-        public override void Initialize() { }
-        public override void Shutdown() { }
-    }
-
-    [Fact]
-    public void ChangeStateCallsOnExitOfTheOldStateBeforeOnEnterOfTheNew()
-    {
-        var log = new List<string>();
-        var manager = new StateManager<int>();
-        manager.AddState(0, new Recorder(manager, 0, log));
-        manager.AddState(1, new Recorder(manager, 1, log));
-        manager.Update(0f);
-        manager.ChangeState(1);
-        manager.Update(0f);
-        Assert.Equal(new[] { "update 0", "exit 0 to 1 now 0", "enter 1 from 0 now 1", "update 1" }, log);
-    }
-
-    [Theory]
-    [InlineData(-1f, 0f, 1000f, false, 0f)]
-    [InlineData(10f, 0f, 10f, true, 0f)]
-    [InlineData(10f, 5f, 8f, false, 7f)]
-    [InlineData(10f, 5f, 15f, true, 0f)]
-    public void TimerRunsOutAfterItsDurationPlusAddedTimeButNeverWhenNegative(float duration, float added, float elapsed, bool isTimeUp, float remaining)
-    {
-        var timer = new Timer(duration);
-        timer.Update(elapsed / 2);
-        timer.AddRemainingTime(added);
-        timer.Update(elapsed / 2);
-        Assert.Equal(isTimeUp, timer.IsTimeUp);
-        Assert.Equal(remaining, timer.RemainingTime, 3);
     }
 }

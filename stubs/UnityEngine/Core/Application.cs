@@ -15,8 +15,6 @@ namespace UnityEngine
     public enum LogType
     {
         Error,
-        Assert,
-        Warning,
         Log,
         Exception,
     }
@@ -95,7 +93,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Write(LogType.Log, message, string.Empty); }
-        public static void LogWarning(object message) { Write(LogType.Warning, message, string.Empty); }
         public static void LogError(object message) { Write(LogType.Error, message, string.Empty); }
 
         public static void DrawRay(Vector3 start, Vector3 dir, Color color)

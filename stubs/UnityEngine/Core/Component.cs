@@ -20,27 +20,18 @@ namespace UnityEngine
         public override string name
         {
             get { return m_gameObject.name; }
-            set { m_gameObject.name = value; }
         }
 
         public string tag
         {
             get { return m_gameObject.tag; }
-            set { m_gameObject.tag = value; }
         }
 
-        public bool CompareTag(string tag) { return m_gameObject.CompareTag(tag); }
         public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
         public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
-        public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return m_gameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return m_gameObject.GetComponentInParent<T>(); }
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            m_gameObject.SendMessage(methodName, value, options);
-        }
     }
 
     /// <summary>A component that can be switched off: only enabled behaviours start and update.</summary>
@@ -53,8 +44,6 @@ namespace UnityEngine
             get { return m_Enabled; }
             set { m_Enabled = value; }
         }
-
-        public bool isActiveAndEnabled { get { return m_Enabled && gameObject.activeInHierarchy; } }
     }
 
     /// <summary>
@@ -73,16 +62,6 @@ namespace UnityEngine
             var coroutine = new Coroutine(this, routine);
             Engine.StartCoroutine(coroutine);
             return coroutine;
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null) routine.m_isDone = true;
-        }
-
-        public void StopAllCoroutines()
-        {
-            Engine.StopCoroutines(this);
         }
     }
 

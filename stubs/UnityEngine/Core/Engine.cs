@@ -155,14 +155,6 @@ namespace UnityEngine
             Resume(coroutine);
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner)
-        {
-            foreach (Coroutine coroutine in s_coroutines)
-            {
-                if (ReferenceEquals(coroutine.m_owner, owner)) coroutine.m_isDone = true;
-            }
-        }
-
         static void Resume(Coroutine coroutine)
         {
             try

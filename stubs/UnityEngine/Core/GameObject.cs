@@ -5,12 +5,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions
-    {
-        RequireReceiver,
-        DontRequireReceiver,
-    }
-
     /// <summary>
     /// A named, tagged holder of components; the first component is always its Transform.
     /// </summary>
@@ -22,10 +16,6 @@ namespace UnityEngine
         internal bool m_isPrefab;
 
         public string tag = "Untagged";
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name, params Type[] components)
         {
@@ -39,7 +29,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return (Transform)m_components[0]; } }
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return m_activeSelf; } }
 
         /// <summary>Active itself and in all its parents; a prefab's hierarchy never is.</summary>
@@ -50,11 +39,6 @@ namespace UnityEngine
                 Transform parent = transform.parent;
                 return m_activeSelf && !m_isPrefab && (parent == null || parent.gameObject.activeInHierarchy);
             }
-        }
-
-        public bool CompareTag(string tag)
-        {
-            return this.tag == tag;
         }
 
         /// <summary>Activating runs Awake on components that have not had it yet.</summary>
@@ -176,22 +160,22 @@ namespace UnityEngine
         }
 
         /// <summary>Calls the named method on every component of this active object that has it.</summary>
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        public void SendMessage(string methodName)
         {
             bool received = false;
             if (activeInHierarchy)
             {
                 foreach (Component c in FindComponents(typeof(MonoBehaviour)))
                 {
-                    MethodInfo method = Engine.FindMessage(c.GetType(), methodName, true);
+                    MethodInfo method = Engine.FindMessage(c.GetType(), methodName, false);
                     if (method != null)
                     {
                         received = true;
-                        Engine.Call(c, method, method.GetParameters().Length == 1 ? new[] { value } : null);
+                        Engine.Call(c, method, null);
                     }
                 }
             }
-            if (!received && options == SendMessageOptions.RequireReceiver)
+            if (!received)
             {
                 Debug.LogError("SendMessage " + methodName + " has no receiver! (" + name + ")");
             }

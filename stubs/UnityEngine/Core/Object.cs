@@ -25,16 +25,6 @@ namespace UnityEngine
 
         internal virtual bool IsAlive { get { return !m_isDestroyed; } }
 
-        public int GetInstanceID()
-        {
-            return m_instanceID;
-        }
-
-        public override string ToString()
-        {
-            return IsAlive ? name + " (" + GetType().FullName + ")" : "null";
-        }
-
         public override bool Equals(object other)
         {
             return (other == null || other is Object) && this == (Object)other;
@@ -74,6 +64,12 @@ namespace UnityEngine
                 obj.m_isDestroyPending = true;
                 Engine.QueueDestroy(obj);
             }
+        }
+
+        /// <summary>Takes effect at once.</summary>
+        public static void DestroyImmediate(Object obj)
+        {
+            if (!IsNull(obj)) Engine.DestroyNow(obj);
         }
 
         /// <summary>Keeps the object's root through scene loads.</summary>
@@ -121,24 +117,9 @@ namespace UnityEngine
             return Cloner.Instantiate(original, null, true, null, Quaternion.identity);
         }
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return Cloner.Instantiate(original, parent, false, null, Quaternion.identity);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return Cloner.Instantiate(original, parent, worldPositionStays, null, Quaternion.identity);
-        }
-
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return Cloner.Instantiate(original, null, true, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return Cloner.Instantiate(original, parent, true, position, rotation);
         }
     }
 }

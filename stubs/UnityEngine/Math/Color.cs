@@ -22,20 +22,5 @@ namespace UnityEngine
         public static Color operator -(Color a, Color b) { return new Color(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a); }
         public static Color operator *(Color a, Color b) { return new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a); }
         public static Color operator *(Color a, float d) { return new Color(a.r * d, a.g * d, a.b * d, a.a * d); }
-        /// <summary>Approximate, as Unity: the squared difference is below 1e-10.</summary>
-        public static bool operator ==(Color a, Color b)
-        {
-            Color d = a - b;
-            return d.r * d.r + d.g * d.g + d.b * d.b + d.a * d.a < 9.99999944E-11f;
-        }
-        public static bool operator !=(Color a, Color b) { return !(a == b); }
-
-        public override bool Equals(object other)
-        {
-            if (!(other is Color)) return false;
-            Color c = (Color)other;
-            return r.Equals(c.r) && g.Equals(c.g) && b.Equals(c.b) && a.Equals(c.a);
-        }
-        public override int GetHashCode() { return r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1); }
     }
 }

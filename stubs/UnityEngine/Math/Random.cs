@@ -11,9 +11,6 @@ namespace UnityEngine
         /// <summary>0..1, both ends included.</summary>
         public static float value { get { return s_random.Next(0x1000001) / (float)0x1000000; } }
 
-        /// <summary>min..max, both ends included.</summary>
-        public static float Range(float min, float max) { return min + (max - min) * value; }
-
         /// <summary>min..max with max excluded (min when they are equal).</summary>
         public static int Range(int min, int max)
         {

@@ -4,17 +4,6 @@ namespace UnityEngine
     public sealed class AudioClip : Object
     {
         public float length { get; private set; }
-
-        /// <summary>
-        /// A silent clip of lengthSamples / frequency seconds (how a host makes one).
-        /// </summary>
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-        {
-            AudioClip clip = new AudioClip();
-            clip.name = name;
-            clip.length = (float)lengthSamples / frequency;
-            return clip;
-        }
     }
 
     public class AudioSource : Behaviour
@@ -41,11 +30,6 @@ namespace UnityEngine
         }
 
         public void Stop()
-        {
-            m_isStarted = false;
-        }
-
-        public void Pause()
         {
             m_isStarted = false;
         }

@@ -4,12 +4,11 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     /// <summary>
-    /// A unit box on its transform; BoxCollider and SphereCollider give their own shapes.
+    /// A unit box on its transform; BoxCollider gives its own shape.
     /// </summary>
     public class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger;
 
         /// <summary>
         /// The world axis-aligned box around the shape, with the transform's position, rotation and scale.
@@ -43,22 +42,6 @@ namespace UnityEngine
         public override Bounds bounds
         {
             get { return WorldBounds(center, size); }
-        }
-    }
-
-    public class SphereCollider : Collider
-    {
-        public Vector3 center = Vector3.zero;
-        public float radius = 0.5f;
-
-        public override Bounds bounds
-        {
-            get
-            {
-                Vector3 scale = transform.lossyScale;
-                float diameter = 2f * radius * Mathf.Max(Mathf.Abs(scale.x), Mathf.Max(Mathf.Abs(scale.y), Mathf.Abs(scale.z)));
-                return new Bounds(WorldBounds(center, Vector3.zero).center, new Vector3(diameter, diameter, diameter));
-            }
         }
     }
 

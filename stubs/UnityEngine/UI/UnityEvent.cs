@@ -19,19 +19,9 @@ namespace UnityEngine.Events
             m_calls.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            m_calls.Remove(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            m_calls.Clear();
-        }
-
         public void Invoke()
         {
-            // A copy, so a listener may add or remove listeners.
+            // A copy, so a listener may add listeners.
             foreach (UnityAction call in m_calls.ToArray())
             {
                 call();
