@@ -63,10 +63,11 @@ public class Adventurere : MonoBehaviour
         // The offset is applied to the destination only, never to the start point.
         destination += m_offset;
         
-        // A zero or negative duration snaps to the destination and leaves the move tweener
-        // untouched.
+        // A zero or negative duration snaps to the destination and ends any running move tween
+        // there, so a later Update does not move the figure back.
         if (duration <= 0)
         {
+            m_moveTweener.Start(destination, destination, duration);
             m_transform.position = destination;
         }
         else

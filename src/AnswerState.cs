@@ -121,6 +121,7 @@ public class AnswerState : IState<GameStateManager.States>
 
 	void PlayStartVoice()
 	{
+		m_soundManager.PlayVoice(SoundManager.VoiceType.AnswerStart);
 		m_state = States.StartVoice;
 	}
 

@@ -313,11 +313,12 @@ public class CameraLocationSetter : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Whether Locator has valid data.
+	/// Whether Locator has valid data. An array whose locators were all destroyed is not, so the
+	/// scene is searched again.
 	/// </summary>
 	private bool IsLocatorListValid()
 	{
-		return !(m_locations == null || m_locations.Length == 0);
+		return !(m_locations == null || m_locations.Length == 0 || System.Array.TrueForAll(m_locations, locator => locator == null));
 	}
 
 	/// <summary>

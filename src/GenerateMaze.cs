@@ -60,7 +60,7 @@ internal class GenerateMaze
         do
         {
             mazes_ = new List<List<int>>();
-            foreach (var maze in sources[(int)(UnityEngine.Random.value * sources.Count())])
+            foreach (var maze in sources[UnityEngine.Random.Range(0, sources.Count())])
             {
                 mazes_.Add(new List<int>());
                 foreach (var pattern in maze)
@@ -341,7 +341,7 @@ internal class GenerateMaze
         {
             n--;
             // This is a Fisher–Yates shuffle, with k drawn from 0 to n.
-            int k = (int)(UnityEngine.Random.value * (n + 1));
+            int k = UnityEngine.Random.Range(0, n + 1);
             T tmp = list[k];
             list[k] = list[n];
             list[n] = tmp;

@@ -170,10 +170,12 @@ public class Ghost : MonoBehaviour
         m_waitTimer.Reset();
 
         // LookAt is used only to read the final angles. The tween then sets the rotation back to
-        // the start, so the turn plays out over the wait duration.
+        // the start, so the turn plays out over the wait duration; the target is taken the short
+        // way round from the start, so a turn across 0/360 degrees does not spin the long way.
         Vector3 start = m_transform.eulerAngles;
         m_transform.LookAt(m_locations[GetNextLocation()]);
         Vector3 target = m_transform.eulerAngles;
+        target = start + new Vector3(Mathf.DeltaAngle(start.x, target.x), Mathf.DeltaAngle(start.y, target.y), Mathf.DeltaAngle(start.z, target.z));
         m_rotationTweener.Start(start, target, m_waitDuration);
         m_transform.eulerAngles = m_rotationTweener.CurrentValue;
     }

@@ -242,11 +242,6 @@ public class Grid : MonoBehaviour
 	/// <param name="excludedConnector">Excluded cell.</param>
 	public bool IsPlacableCell(Cell cell, Transform excludedConnector)
 	{
-		// The neighbour must have a doorway pointing back, which is the reverse of this
-		// connector's direction.
-		Vector3 oppositeDirection = excludedConnector.GetComponent<RoomConnector>().GetDirectionVectorFromRoom();
-		oppositeDirection *= -1;
-
 		// Uses the cell's room, so the cell must already hold a room.
 		int connectedCount = cell.Room.ConnectorRoot.childCount;
 
@@ -258,6 +253,10 @@ public class Grid : MonoBehaviour
 				continue;
 
 			RoomConnector roomConnector = connector.GetComponent<RoomConnector>();
+			// The neighbour must have a doorway pointing back, which is the reverse of this
+			// connector's direction.
+			Vector3 oppositeDirection = roomConnector.GetDirectionVectorFromRoom();
+			oppositeDirection *= -1;
 
 			Point index = cell.GetNextCellIndex(roomConnector);
 			var targetCell = GetCell(index.X, index.Y);

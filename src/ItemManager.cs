@@ -141,6 +141,7 @@ public class ItemManager : SingletonMonoBehaviour<ItemManager> {
 
             if (isCheckStock) {
                 m_itemList[itemType].Count--;
+                m_currentStock.Remove(newItemType);
                 // Stock is refilled once it has run empty.
                 if (m_currentStock.Count <= 0) {
                     ResetStock();
@@ -156,9 +157,10 @@ public class ItemManager : SingletonMonoBehaviour<ItemManager> {
 
     bool IsOnlyPossibleItem(int itemIndex, Room room) {
 
+        // The type spawned last is left out, since it cannot be picked again while the stock is full.
         int count = m_currentStock.Count;
         for (int index = 0; index < count; index++) {
-            if (!room.IsItemInList((Item.ItemTypes)index))
+            if (!room.IsItemInList(m_currentStock[index]) && m_currentStock[index] != m_lastItemSpawned)
                 return false;
         }
 

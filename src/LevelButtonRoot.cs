@@ -174,9 +174,9 @@ public class LevelButtonRoot : MonoBehaviour
         {
             dir = -1.0f;
         }
-        // The shift is the full strip width, not one page, and only the sign of amountToAdd is
-        // used.
-        m_moveTweener.Start(m_transform.localPosition, m_transform.localPosition + new Vector3(m_width * dir, 0, 0),
+        // The shift is one page, its width plus the 150 between pages, and only the sign of
+        // amountToAdd is used.
+        m_moveTweener.Start(m_transform.localPosition, m_transform.localPosition + new Vector3((m_pageWidth + 150) * dir, 0, 0),
                             m_moveDuration, TweenType.Ease, null);
     }
 
@@ -222,10 +222,10 @@ public class LevelButtonRoot : MonoBehaviour
     }
     int GetStartPageNumber()
     {
-        // Levels are numbered from 1 (0 is the tutorial), so levels 0 to 8 map to page 0 and levels
-        // 9 to 16 map to page 1.
+        // Levels are numbered from 1 (0 is the tutorial), so with 8 levels a page, levels 0 to 8
+        // map to page 0 and levels 9 to 16 map to page 1.
         int level = Mathf.Clamp(GameData.Instance.LocalData.SelectedLevel - 1, 0, int.MaxValue);
-        int page = Mathf.RoundToInt(level / 8);
+        int page = Mathf.RoundToInt(level / GameDefine.LEVEL_COUNT_PER_PAGE);
         return page;
     }
 

@@ -194,7 +194,7 @@ public class LevelSelectButton : UIMainMenuText, IBeginDragHandler, IDragHandler
         m_isDragged = true;
         m_canClick = true;
 
-        m_dragStartDelta = eventData.delta;
+        m_dragStartDelta = eventData.position;
         m_scrollRect.OnBeginDrag(eventData);
         m_scrollSnap.OnBeginDrag(eventData);
     }
@@ -212,9 +212,9 @@ public class LevelSelectButton : UIMainMenuText, IBeginDragHandler, IDragHandler
 
     void UpdateDragInfo(PointerEventData eventData)
     {
-        // This is the squared distance between the current pointer delta and the starting one, not
-        // the total path. The result is compared against 2.5.
-        m_dragDistance = Vector2.SqrMagnitude(eventData.delta - m_dragStartDelta);
+        // This is the squared distance from where the drag began to the pointer, compared against
+        // 2.5.
+        m_dragDistance = Vector2.SqrMagnitude(eventData.position - m_dragStartDelta);
         m_canClick = (m_dragDistance < _MIN_DRAG_DISTANCE_TO_SCROLL);
         Debug.Log(m_dragDistance);
     }

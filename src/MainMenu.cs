@@ -42,7 +42,7 @@ public class MainMenu : MonoBehaviour
         }
     }
 
-    void OnDestory()
+    void OnDestroy()
     {
         Singleton<TableManager>.Instance.ClearMenuText();
     }

@@ -226,14 +226,16 @@ public class MapData {
         if( node.is_goal ) targetType = CellData.TargetType.Goal;
         else if (node.is_start) targetType = CellData.TargetType.Start;
 
+        // Each view node counts as a view, as the 'v' tags of a level file do.
+        if (node.view_id != -1) m_numberOfViews++;
+
         // The unique ID is always 0 here and the floor is never flipped for generated mazes.
         CellData cellData = new CellData (type, node.view_id != -1, targetType, node.is_unique, false, node.view_id, 0, node.ghost_id);
         return cellData;
     }
 
     private int GetRoomTypeOfAutoMaze(AutoMazeNode node) {
-        // Counts open sides (0 to 4) to choose the room shape; four open sides reaches no case and
-        // falls to -1.
+        // Counts open sides (0 to 4) to choose the room shape.
         switch (System.Convert.ToInt32(node.is_down) + System.Convert.ToInt32(node.is_left) + System.Convert.ToInt32(node.is_up) + System.Convert.ToInt32(node.is_right)) {
             case 0:
                 return (int)RoomTypeGenerator.RoomType.Empty;
@@ -256,6 +258,9 @@ public class MapData {
                 if (node.is_left && node.is_up && node.is_down) return (int)RoomTypeGenerator.RoomType.T_Intersection_Face_Right;
                 if (node.is_left && node.is_right && node.is_up) return (int)RoomTypeGenerator.RoomType.T_Intersection_Face_Bottom;
                 else return (int)RoomTypeGenerator.RoomType.T_Intersection_Face_Left;
+
+            case 4: // crossroads
+                return (int)RoomTypeGenerator.RoomType.Cross;
         }
         // A -1 type matches no RoomType, so such a cell is neither empty nor any shape.
         return -1; // something's wrong

@@ -282,8 +282,7 @@ public class Room : MonoBehaviour
 	/// <param name="exculdedConnector">Excluding connector from checking process.</param>
 	public bool IsRoomInValidPlace(Transform exculdedConnector)
 	{
-		Vector3 oppositeDirection = exculdedConnector.GetComponent<RoomConnector>().GetDirectionVectorFromRoom();
-		oppositeDirection *= -1;
+		List<RoomConnector> comparators = new List<RoomConnector>();
 
 		int connectedCount = m_connectorRoot.childCount;
 
@@ -293,6 +292,11 @@ public class Room : MonoBehaviour
 
 			if (connector == exculdedConnector)
 				continue;
+
+			// The neighbour must have a doorway pointing back, the reverse of this connector's
+			// direction.
+			Vector3 oppositeDirection = connector.GetComponent<RoomConnector>().GetDirectionVectorFromRoom();
+			oppositeDirection *= -1;
 
 			// Finds whatever room sits at this doorway; only the first collider is looked at.
 			Collider[] colliders = Physics.OverlapSphere(connector.position, _CONNECTOR_RADIUS);
@@ -310,10 +314,13 @@ public class Room : MonoBehaviour
 			}
 
 			RoomConnector comparator = target.GetComponent<RoomConnector>();
-			// Marks the neighbour's door as used so the generator does not build a second room
-			// there.
-			comparator.IsConnected = true;
+			comparators.Add(comparator);
 		}
+
+		// Once every connector has passed, marks the neighbours' doors as used so the generator does
+		// not build a second room there.
+		foreach (RoomConnector comparator in comparators)
+			comparator.IsConnected = true;
 		return true;
 	}
 

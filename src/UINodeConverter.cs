@@ -142,13 +142,12 @@ public class UINodeConverter : UIEditorMapGenerator
 	}
 
 	/// <summary>
-	/// Fields are not zero-padded, so 1 Nov and 11 Jan both give "1112..." and dated names can
-	/// collide.
+	/// Fields are zero-padded, so 1 Nov ("0111...") and 11 Jan ("1101...") give different names.
 	/// </summary>
 	private string CreateDateString()
 	{
 		DateTime now = DateTime.Now;
 
-		return now.Day.ToString() + now.Month.ToString() + now.Year.ToString() + "_" + now.Hour.ToString() + now.Minute.ToString();
+		return now.Day.ToString("00") + now.Month.ToString("00") + now.Year.ToString() + "_" + now.Hour.ToString("00") + now.Minute.ToString("00");
 	}
 }

@@ -30,8 +30,8 @@ public class UIWorldSpaceAdjuster : MonoBehaviour
 
         Vector2 position = RectTransformUtility.WorldToScreenPoint(Camera.main, ToFollow.position);
         // For example, screen point (800,450), canvas size (1600,900) and offset (0,20) give
-        // (800-400, 450-225+20) = (400,245).
-        m_transform.anchoredPosition = position - (m_canvasTransform.sizeDelta / 4) + m_offset;
+        // (800-800, 450-450+20) = (0,20).
+        m_transform.anchoredPosition = position - (m_canvasTransform.sizeDelta / 2) + m_offset;
     }
 
     public void Setup(Transform toFollow, RectTransform canvasTransform, Vector2 offset)

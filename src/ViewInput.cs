@@ -10,8 +10,11 @@ public class ViewInput : MonoBehaviour
 
 	private void Start()
 	{
+		// Gaze at items adds time, so it is kept in time trial only.
 		if ( SingletonMonoBehaviour<GameData>.Instance.LocalData.IsTimeTrial == true )
 		{
+			m_camera = Camera.main;
+			return;
 		}
 		Destroy( this );
 	}

@@ -119,7 +119,8 @@ public class WaitInputState : IState<GameStateManager.States>
         }
 
         // Before the first turn, if the room count equals the locator count, null locators are
-        // removed and text setup is retried on the next frame.
+        // removed and text setup is retried on the next frame when some were removed; a map with a
+        // view in every room keeps the counts equal and goes on.
         if (cameraLocationSetter.UsedLocationCount == 0)
         {
             //If there's as many rooms as there are locator that's ok
@@ -127,7 +128,8 @@ public class WaitInputState : IState<GameStateManager.States>
             if (rooms.Length == cameraLocationSetter.LocationCount)
             {
                 cameraLocationSetter.RemoveNullLocators();
-                return;
+                if (rooms.Length != cameraLocationSetter.LocationCount)
+                    return;
             }
         }
 

@@ -212,7 +212,7 @@ public class AnswerResultTests
         Near(new Vector3(1.5f, 60, -1), round.Camera.transform.position);
         string[] rows = { "Go forward", "Turn right", "Turn left", "Goal!" };
         Assert.Equal(voices.Select(v => rows[v == Voice.Forward ? 0 : v == Voice.TurnRight ? 1 : v == Voice.TurnLeft ? 2 : 3]), subtitles);
-        Assert.Subset(AskedVoices(), new HashSet<Voice>(voices.Concat(new[] { Voice.Count_3, Voice.Count_2, Voice.Count_1, Voice.IsItCorrect })));
+        Assert.Subset(AskedVoices(), new HashSet<Voice>(voices.Concat(new[] { Voice.AnswerStart, Voice.Count_3, Voice.Count_2, Voice.Count_1, Voice.IsItCorrect })));
         // The Goal voice pops the goal up; both walkers stop in the room before it (they move on Forward only).
         Point last = path[path.Count - 2];
         Near(round.Room(last), round.Answer.Get<Adventurere>("m_adventurere").transform.position);
@@ -303,6 +303,20 @@ public class AnswerResultTests
         Host.StepUntil(() => Host.LoadedScenes.Count > 0, 10);
         Assert.Equal(new[] { (int)SceneTypes.MainMenu }, Host.LoadedScenes);
         Host.AssertNoErrors();
+    }
+
+    [Fact]
+    public void AZeroLengthMoveEndsARunningWalkWhereItSnaps()
+    {
+        Host.Reset();
+        var walker = Host.Make<Adventurere>("Adventurer");
+        Host.Step();
+        walker.Move(Vector3.zero, new Vector3(10, 0, 0), 1f);
+        Host.Step(10);
+        walker.Move(walker.transform.position, new Vector3(0, 0, 5), 0f);
+        Host.Step(90);
+        Near(new Vector3(0, 0, 5), walker.transform.position);
+        Assert.True(walker.IsIdle);
     }
 
     [Fact]
@@ -418,6 +432,21 @@ public class AnswerResultTests
         Host.Step(10);
         Assert.Equal(new[] { (int)SceneTypes.MainMenu }, Host.LoadedScenes);
         Host.AssertNoErrors();
+    }
+
+    [Fact]
+    public void WorldSpaceUIStaysOnItsTargetsScreenPointPlusTheOffset()
+    {
+        Host.Reset();
+        Host.Make<Camera>("Camera", c => c.gameObject.tag = "MainCamera");
+        var canvas = Host.Make<RectTransform>("Canvas");
+        canvas.sizeDelta = new Vector2(Screen.width, Screen.height);
+        var target = new GameObject("Target").transform;
+        target.position = new Vector3(0, 0, 10);
+        var label = Host.Make<UIWorldSpaceAdjuster>("Label", a => a.gameObject.AddComponent<RectTransform>());
+        label.Setup(target, canvas, new Vector2(0, 20));
+        Host.Step();
+        Assert.Equal(new Vector2(0, 20), label.GetComponent<RectTransform>().anchoredPosition);
     }
 
     [Theory]

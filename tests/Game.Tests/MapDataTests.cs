@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 using V = SoundManager.VoiceType;
@@ -213,6 +214,18 @@ public class MapDataTests
         Host.AssertNoErrors();
     }
 
+    [Fact]
+    public void AutoMazeNodesOpenOnFourSidesAreCrossRoomsAndViewNodesCountAsViews()
+    {
+        Boot();
+        var nodes = new AutoMazeNode[1, 2];
+        nodes[0, 0] = new AutoMazeNode { is_up = true, is_down = true, is_left = true, is_right = true, view_id = 1 };
+        nodes[0, 1] = new AutoMazeNode { is_left = true, view_id = 2 };
+        var data = new MapData(nodes);
+        Assert.Equal((int)RoomTypeGenerator.RoomType.Cross, data.GetData(0, 0).Type);
+        Assert.Equal(2, data.NumberOfViews);
+    }
+
     // ----- job 13: answer route
 
     /// <summary>Forward first, then per step Forward or a turn and Forward; the last Forward gives way to Goal.</summary>
@@ -411,8 +424,23 @@ public class MapDataTests
         // no two in a room share a type, no type comes twice in a row, and each takes one from its count.
         Assert.All(placed.GroupBy(p => p.Split(' ')[0]), room => Assert.Equal(2, room.Select(p => p.Split(':')[1]).Distinct().Count()));
         for (int i = 1; i < placed.Count; ++i) Assert.NotEqual(placed[i - 1].Split(':')[1], placed[i].Split(':')[1]);
+        // The stock hands out every type once before it is refilled.
+        for (int i = 0; i + 4 <= placed.Count; i += 4) Assert.Equal(4, placed.Skip(i).Take(4).Select(p => p.Split(':')[1]).Distinct().Count());
         Assert.Equal(placed.Count, ItemManager.Instance.m_itemList.Sum(d => 9999 - d.Count));
         Host.AssertNoErrors();
+    }
+
+    [Fact]
+    public async Task ARoomHoldingEveryTypeButTheLastSpawnedStillGetsAnItem()
+    {
+        Host.Reset();
+        PlaceItems(LocalData.MapObjectRecordMode.None, 4);
+        ItemCreator creator = UnityEngine.Object.FindObjectsOfType<ItemCreator>().First(c => !c.Room.IsItemInList(Item.ItemTypes.Drawing));
+        var manager = ItemManager.Instance.Set("m_currentStock", Enumerable.Range(0, 4).Select(t => (Item.ItemTypes)t).ToList()).Set("m_lastItemSpawned", Item.ItemTypes.Drawing);
+        foreach (var type in new[] { Item.ItemTypes.Toach, Item.ItemTypes.Flower, Item.ItemTypes.Statue }) creator.Room.AddItemTypeToList(type);
+        var pick = Task.Run(() => manager.GrabItemPrefab(creator, 0));
+        Assert.Same(pick, await Task.WhenAny(pick, Task.Delay(2000)));
+        Assert.NotEqual(Item.ItemTypes.Drawing, (await pick).GetComponent<Item>().Type);
     }
 
     [Fact]
@@ -479,5 +507,27 @@ public class MapDataTests
         Assert.True(remaining == 0 || open == 0, remaining + " tiles left with " + open + " open doorways");
         Assert.Contains("Generation End : Remaining Tiles = " + remaining, Host.Logs);
         Host.AssertNoErrors();
+    }
+
+    /// <summary>A tile hung from below, with a room to its right (doors left and up) and one above.</summary>
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void ATileFitsOnlyWhereEachNeighbourHasADoorBackAndOnlyThenMarksThoseDoors(bool aboveOpensDown)
+    {
+        Boot();
+        Func<Point[], Vector3, bool, Room> place = (sides, at, collider) =>
+        {
+            GameObject room = UnityEngine.Object.Instantiate(RoomPrefab("Room", sides, 1f, null, collider));
+            room.transform.position = at;
+            return room.GetComponent<Room>();
+        };
+        Room right = place(new[] { Left, Up }, new Vector3(2, 0, 0), true);
+        Room above = place(new[] { aboveOpensDown ? Down : Up }, new Vector3(0, 0, 2), true);
+        Room tile = place(new[] { Down, Right, Up }, Vector3.zero, false);
+        Host.Step();
+        Assert.Equal(aboveOpensDown, tile.IsRoomInValidPlace(tile.ConnectorRoot.GetChild(0)));
+        var doors = right.ConnectorRoot.Cast<Transform>().Concat(above.ConnectorRoot.Cast<Transform>());
+        Assert.Equal(aboveOpensDown ? 2 : 0, doors.Count(d => d.GetComponent<RoomConnector>().IsConnected));
     }
 }

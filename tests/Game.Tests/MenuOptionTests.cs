@@ -213,6 +213,8 @@ public class MenuOptionTests
     {
         Host.Reset(scratch: true);
         Assert.True(Host.Boot().SystemData.IsFirstTime);
+        Utility.ChangeScene(SceneTypes.MainMenu);
+        Host.Step();
         var canvas = Ui("Canvas");
         var menuPanel = Ui("MenuPanel", canvas.transform);
         var tutorial = Ui("TutorialButton", menuPanel.transform).GetComponent<RectTransform>();
@@ -240,6 +242,11 @@ public class MenuOptionTests
         entry.StartClose();
         Host.StepUntil(() => window == null);
         Assert.Same(menuPanel.transform, tutorial.parent);
+        // Leaving the menu lets go of its texts.
+        Assert.NotNull(TableManager.Instance.MenuTextTable);
+        Utility.ChangeScene(SceneTypes.Game);
+        Host.Step();
+        Assert.Null(TableManager.Instance.MenuTextTable);
         Host.AssertNoErrors();
 
         string saved = Application.persistentDataPath;

@@ -117,17 +117,17 @@ public class MenuPlayTests
         return m;
     }
 
-    static PointerEventData Pointer(float x, float deltaX)
+    static PointerEventData Pointer(float x)
     {
-        return new PointerEventData(null) { position = new Vector2(x, 0), delta = new Vector2(deltaX, 0) };
+        return new PointerEventData(null) { position = new Vector2(x, 0) };
     }
 
     /// <summary>A drag that starts on a level button, as the event system hands it over.</summary>
-    static void Drag(LevelSelectButton button, float fromX, float toX, float deltaX)
+    static void Drag(LevelSelectButton button, float fromX, float toX)
     {
-        button.OnBeginDrag(Pointer(fromX, 0));
-        button.OnDrag(Pointer((fromX + toX) / 2, deltaX));
-        button.OnEndDrag(Pointer(toX, deltaX));
+        button.OnBeginDrag(Pointer(fromX));
+        button.OnDrag(Pointer((fromX + toX) / 2));
+        button.OnEndDrag(Pointer(toX));
     }
 
     /// <summary>Level 10 cleared in normal mode and scored in time trial; level 3 cleared reversed.</summary>
@@ -173,7 +173,7 @@ public class MenuPlayTests
         Assert.Equal(0, m.Background.transform.childCount);
 
         // A long drag to the right on a button turns back a page and opens no window.
-        Drag(buttons[12], 300, 700, 40);
+        Drag(buttons[12], 300, 700);
         Assert.Null(GameObject.FindGameObjectWithTag("Window"));
         Assert.Equal(0, m.Snap.CurrentPage);
         Assert.Equal(0, m.Root.CurrentPage);
@@ -184,6 +184,12 @@ public class MenuPlayTests
         Host.StepUntil(() => m.Background.transform.childCount == 0);
         Assert.Equal(m.Even, m.Background.GetComponent<Image>().sprite);
         Assert.Equal(Color.white, m.Background.GetComponent<Image>().color);
+
+        // A page change by one moves the strip one page: its width and the gap between pages.
+        float x = m.Root.transform.localPosition.x;
+        m.Root.ChangePage(1);
+        Host.Step(90);
+        Assert.Equal(x - (2380 + 150), m.Root.transform.localPosition.x, 2);
         Host.AssertNoErrors();
     }
 
@@ -381,16 +387,17 @@ public class MenuPlayTests
         Host.AssertNoErrors();
     }
 
-    [Fact]
-    public void AShortDragOnALevelButtonCountsAsATap()
+    [Theory]
+    [InlineData(301f, true)]
+    [InlineData(700f, false)]
+    public void ADragOnALevelButtonCountsAsATapOnlyWhenItEndsNearWhereItBegan(float toX, bool tap)
     {
         Host.Reset();
         Host.Boot();
         var m = LayOutMenu(0);
-        Drag(m.Buttons[4], 300, 320, 1);
-        Assert.Equal(0, m.Snap.CurrentPage);
-        Assert.NotNull(GameObject.FindGameObjectWithTag("Window"));
-        Assert.Equal(5, GameData.Instance.LocalData.SelectedLevel);
+        Drag(m.Buttons[4], 300, toX);
+        Assert.Equal(tap, GameObject.FindGameObjectWithTag("Window") != null);
+        Assert.Equal(tap ? 5 : 0, GameData.Instance.LocalData.SelectedLevel);
         Host.AssertNoErrors();
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -55,13 +56,15 @@ public class RoundTests
     }
 
     /// <summary>
-    /// Boots, runs the menu's GameSetuper for the level and mode, loads the game scene and lays out
+    /// Boots (with a map, from a scratch copy holding it as the level's file), runs the menu's
+    /// GameSetuper for the level and mode, loads the game scene and lays out
     /// what the round's code looks up: the map generator with room prefabs, the camera rig, the
     /// state manager with its texts, faders, exit and prefabs, and the in-game UI.
     /// </summary>
-    static Round LayOut(int level, GameDefine.GameMode mode)
+    static Round LayOut(int level, GameDefine.GameMode mode, string map = null)
     {
-        Host.Reset();
+        Host.Reset(map != null);
+        if (map != null) System.IO.File.WriteAllText("Assets/Resources/Tables/Map/Maze" + level + ".csv", map);
         UnityEngine.Random.InitState(14);
         LocalData local = Host.Boot().LocalData;
         local.SelectedLevel = level;
@@ -221,6 +224,46 @@ public class RoundTests
     }
 
     [Fact]
+    public void AMapWithAViewInEveryRoomStillShowsTheTurnText()
+    {
+        var r = LayOut(1, GameDefine.GameMode.Normal, "7_s_v1,8_v2\n9_v3,10_g_v4\n");
+        Host.StepUntil(() => r.Message.text.Length > 0, 60);
+        Assert.EndsWith(Message(MessageDataTable.MessageType.Turns) + "1 / 4", r.Message.text);
+        Host.AssertNoErrors();
+    }
+
+    [Fact]
+    public async Task RandomViewsSearchTheSceneAgainOnceEveryLocatorIsGone()
+    {
+        var r = LayOut(1, GameDefine.GameMode.Normal);
+        r.Rig.Set("m_isRandomView", true);
+        Host.StepUntil(() => r.State == States.WaitingForInput);
+        foreach (GameObject locator in GameObject.FindGameObjectsWithTag("CameraLocator")) Object.Destroy(locator);
+        GameObject fresh = Obj("CameraLocator", null, "CameraLocator", typeof(CameraLocator));
+        Host.Step(2);
+        Task<Transform> pick = Task.Run(() => r.Rig.SetupLocation());
+        Assert.Same(pick, await Task.WhenAny(pick, Task.Delay(2000)));
+        Assert.Same(fresh.transform, await pick);
+    }
+
+    [Fact]
+    public void InTimeTrialGazingAtAnItemFillsTheGaugeThenAddsTime()
+    {
+        var r = LayOut(1, GameDefine.GameMode.Time);
+        StartView(r);
+        Transform camera = Camera.main.transform;
+        camera.gameObject.AddComponent<ViewInput>();
+        Item item = Obj("Item", null, "Item", typeof(BoxCollider), typeof(Item)).GetComponent<Item>();
+        item.transform.position = camera.position + camera.forward * 3f;
+        Host.Step(30);
+        Assert.True(r.Gauge.gameObject.activeSelf);
+        float left = r.Viewing.RemainingTime;
+        Host.StepUntil(() => !item.IsWatchable, (int)(r.Manager.PauseTime * 60));
+        Assert.True(r.Viewing.RemainingTime > left + 5f);
+        Host.AssertNoErrors();
+    }
+
+    [Fact]
     public void TimeTrialOutOfTimeShowsTheGameOverUIThenLoadsTheMainMenu()
     {
         var r = LayOut(1, GameDefine.GameMode.Time);
@@ -249,6 +292,30 @@ public class RoundTests
         Assert.Equal(points[0], ghost.position);
         Host.StepUntil(() => ghost.position == points[1], 90);
         Host.StepUntil(() => ghost.position == points[0], 160);
+        Host.AssertNoErrors();
+    }
+
+    [Fact]
+    public void AGhostTurningAcrossNorthTakesTheShortWay()
+    {
+        Host.Reset();
+        Host.Boot();
+        // The first leg heads 10 degrees east of north, the next 10 degrees west of it.
+        Vector3[] points = { Vector3.zero, new Vector3(-1.736f, 0, 9.848f) };
+        for (int i = 0; i < points.Length; ++i)
+        {
+            GameObject locator = Obj("GhostLocator", null, "GhostLocator", typeof(GhostLocator));
+            locator.transform.position = points[i];
+            locator.GetComponent<GhostLocator>().ID = i + 1;
+        }
+        Ghost ghost = Host.Make<Ghost>("Ghost", g =>
+        {
+            g.Set("m_moveDuration", 1f).Set("m_waitDuration", 1f).transform.position = new Vector3(-1.736f, 0, -9.848f);
+            Obj("Model", g.transform, "Untagged", typeof(Animator));
+        });
+        Host.StepUntil(() => ghost.transform.position == points[0], 90);
+        Host.Step(30);
+        Assert.InRange(Mathf.DeltaAngle(0f, ghost.transform.eulerAngles.y), -5f, 5f);
         Host.AssertNoErrors();
     }
 

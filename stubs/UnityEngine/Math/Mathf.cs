@@ -28,5 +28,12 @@ namespace UnityEngine
 
         /// <summary>t is clamped to 0..1.</summary>
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
+
+        /// <summary>The shortest turn from current to target in degrees, in -180..180.</summary>
+        public static float DeltaAngle(float current, float target)
+        {
+            float delta = ((target - current) % 360f + 360f) % 360f;
+            return delta > 180f ? delta - 360f : delta;
+        }
     }
 }
