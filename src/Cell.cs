@@ -6,7 +6,7 @@ public class Cell
 
 	public Cell(Room room, int x, int y)
 	{
-		HasSearced = false;
+		HasSearched = false;
 		IsHole = false;
 		m_room = room;
 		X = x;
@@ -29,7 +29,7 @@ public class Cell
 	/// Whether this cell has searced index of the room from grid.
 	/// </summary>
 	/// <value><c>true</c> if this instance has searced; otherwise, <c>false</c>.</value>
-	public bool HasSearced { get; set; }
+	public bool HasSearched { get; set; }
 
 	/// <summary>
 	/// Whether this instance is hole.

@@ -20,8 +20,8 @@ public class FirstTimeTipsWindow : UIMenuWindowBase
         Transform prevParent = parent.parent;
         // The box moves under the sibling just before this window's parent; the parent must not be
         // first among its siblings.
-        Transform reciever = prevParent.parent.GetChild(prevParent.GetSiblingIndex() - 1);
+        Transform receiver = prevParent.parent.GetChild(prevParent.GetSiblingIndex() - 1);
 
-        box.SetParent(reciever, true);
+        box.SetParent(receiver, true);
     }
 }

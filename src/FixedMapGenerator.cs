@@ -123,7 +123,7 @@ public class FixedMapGenerator : BaseMapGenerator
 		}
 
 		//-1 is store uniqueType will -1 if not unique
-		int unqieIndex = -1;
+		int uniqueIndex = -1;
 
 		// The cell type is an index into m_settings.Rooms.
 		Transform temp = GameObject.Instantiate<GameObject>(m_settings.Rooms[mapData.Type]).transform;
@@ -177,7 +177,7 @@ public class FixedMapGenerator : BaseMapGenerator
 		{
 			// Once all unique objects are used, no more are made and the room's UniqueType stays
 			// -1.
-			Transform unique = CreateUniqueObject (out unqieIndex);
+			Transform unique = CreateUniqueObject (out uniqueIndex);
 
 			if (unique != null)
 			{
@@ -202,7 +202,7 @@ public class FixedMapGenerator : BaseMapGenerator
 		
 		m_grid.GetCell(x, y).Room = roomScript;
 
-		roomScript.UniqueType = unqieIndex;
+		roomScript.UniqueType = uniqueIndex;
 	
 		return roomScript;
 	}

@@ -91,7 +91,7 @@ internal class GenerateMaze
                 // 周りに余白を持たして入れ替えに使う
                 addMargin();
                 // 入れ替えできる手数の乱数で入れ替え
-                transformMaze((int)(UnityEngine.Random.value * tranformationCount()));
+                transformMaze((int)(UnityEngine.Random.value * transformationCount()));
             }
             // 余白を取って整える
             removeMargin();
@@ -575,7 +575,7 @@ internal class GenerateMaze
     }
 
     // 航路入替が可能な回数
-    private int tranformationCount()
+    private int transformationCount()
     {
         int ret = 0;
         for (int y = 0;y<mazes_.Count-1;y++)
@@ -613,7 +613,7 @@ internal class GenerateMaze
                     if (canMovePath(x, y, dirNo))
                     {
                         // The no-th valid move is applied by scanning in exactly the same order as
-                        // tranformationCount. The two loops must stay identical, or the count and
+                        // transformationCount. The two loops must stay identical, or the count and
                         // the chosen move will not match. With no valid moves, nothing is changed.
                         if (current++ == no) { movePath(x, y, dirNo); }
                     }

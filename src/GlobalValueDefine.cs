@@ -79,7 +79,7 @@ public static class PathDefine
 public static class GameDefine
 {
     // 文字の始まりの四桁 
-    public const int ID_MULTIPLYER = 1000;
+    public const int ID_MULTIPLIER = 1000;
 
     /// <summary>
     /// Max is the count of real languages, not a language itself.
@@ -94,15 +94,15 @@ public static class GameDefine
     }
 
     /// <summary>
-    /// Each ID is its CharacterIndex times ID_MULTIPLYER, so Male0 is 2000. GetCharaIDFromIndex
+    /// Each ID is its CharacterIndex times ID_MULTIPLIER, so Male0 is 2000. GetCharaIDFromIndex
     /// relies on both enums keeping the same order.
     /// </summary>
     public enum CharacterID
     {
         None = 0,
-        Female0 = 1 * ID_MULTIPLYER,
-        Male0 = 2 * ID_MULTIPLYER,
-        Dog0 = 3 * ID_MULTIPLYER,
+        Female0 = 1 * ID_MULTIPLIER,
+        Male0 = 2 * ID_MULTIPLIER,
+        Dog0 = 3 * ID_MULTIPLIER,
     }
 
     public enum CharacterIndex
@@ -156,7 +156,7 @@ public static class GameDefine
     }
 
     // スコア計算用倍率
-    public const float SCORE_MULTIPLYER = 111.11f;
+    public const float SCORE_MULTIPLIER = 111.11f;
 
     // 回復が有効かどうか
     public const bool IS_RECOVERY_ENABLED = false;
@@ -190,6 +190,6 @@ public static class GameDefine
     /// </summary>
     public static CharacterID GetCharaIDFromIndex(int index)
     {
-        return (CharacterID)(index * ID_MULTIPLYER);
+        return (CharacterID)(index * ID_MULTIPLIER);
     }
 }

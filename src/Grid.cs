@@ -160,7 +160,7 @@ public class Grid : MonoBehaviour
 				// Never true after InstantiateGrid, which fills every cell.
 				if (m_cells[i,j] == null)
 					continue;
-				m_cells[i,j].HasSearced = false;
+				m_cells[i,j].HasSearched = false;
 			}
 		}
 	}

@@ -52,7 +52,7 @@ public class LanguageMenu : MonoBehaviour
 
     void SetButtonState( GameDefine.Languages language, bool isOn )
     {
-        Button button = GetButon( language );
+        Button button = GetButton( language );
         Image image = button.GetComponent<Image>();
 
         if( isOn )
@@ -67,7 +67,7 @@ public class LanguageMenu : MonoBehaviour
         }
     }
 
-    Button GetButon( GameDefine.Languages language )
+    Button GetButton( GameDefine.Languages language )
     {
         if( language == GameDefine.Languages.Japanese )
         {

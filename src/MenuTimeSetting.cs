@@ -44,14 +44,14 @@ public class MenuTimeSetting : MonoBehaviour
     {
         m_points = new List<float>();
 
-        int duraitionCount = m_listPos.Count;
+        int durationCount = m_listPos.Count;
         float barWidth = m_bar.rect.width;
         float startPosition = m_bar.localPosition.x - (barWidth / 2);
         // The points are spread evenly across the bar. With 3 entries on a 300-wide bar they land
         // at 0, 150 and 300 from the left edge. A single entry divides by zero.
-        float divideWidth = barWidth / (duraitionCount - 1);
+        float divideWidth = barWidth / (durationCount - 1);
 
-        for(int i = 0;i < duraitionCount;i++)
+        for(int i = 0;i < durationCount;i++)
         {
             m_points.Add(startPosition + (divideWidth * i));
         }
@@ -60,11 +60,11 @@ public class MenuTimeSetting : MonoBehaviour
     void FindCurrentIndex()
     {
         int currentTime = (int)GameData.Instance.LocalData.ConfigViewDuration;
-        int duraitionCount = m_durationList.Count;
+        int durationCount = m_durationList.Count;
 
         // If the stored duration is not in the list, the selector keeps its default index and
         // oldTime stays 0.
-        for (int i = 0;i < duraitionCount; i++)
+        for (int i = 0;i < durationCount; i++)
         {
             if (m_durationList[i] == currentTime)
             {

@@ -277,10 +277,10 @@ public class Room : MonoBehaviour
 	/// <summary>
 	/// Determines whether this instance room is in valid place.
 	/// </summary>
-	/// <returns><c>true</c> if this instance is room in valid place the specified connector intending = "exculdedConnector";
+	/// <returns><c>true</c> if this instance is room in valid place the specified connector intending = "excludedConnector";
 	/// otherwise, <c>false</c>.</returns>
-	/// <param name="exculdedConnector">Excluding connector from checking process.</param>
-	public bool IsRoomInValidPlace(Transform exculdedConnector)
+	/// <param name="excludedConnector">Excluding connector from checking process.</param>
+	public bool IsRoomInValidPlace(Transform excludedConnector)
 	{
 		List<RoomConnector> comparators = new List<RoomConnector>();
 
@@ -290,7 +290,7 @@ public class Room : MonoBehaviour
 		{
 			Transform connector = m_connectorRoot.GetChild(i);
 
-			if (connector == exculdedConnector)
+			if (connector == excludedConnector)
 				continue;
 
 			// The neighbour must have a doorway pointing back, the reverse of this connector's

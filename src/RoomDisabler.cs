@@ -49,7 +49,7 @@ public class RoomDisabler
 			for (int x = 0; x < m_grid.Width; ++x)
 			{
 				Cell cell = m_grid.GetCell(x, y);
-				if (!cell.IsEmpty && !cell.HasSearced)
+				if (!cell.IsEmpty && !cell.HasSearched)
 					m_grid.SetCellActive(x, y, false);
 			}
 			yield return null;
@@ -98,7 +98,7 @@ public class RoomDisabler
 
 	private void AddRoom(List<Room> list, Cell cell)
 	{
-		cell.HasSearced = true;
+		cell.HasSearched = true;
 		if (!list.Contains(cell.Room))
 			list.Add(cell.Room);
 	}

@@ -19,8 +19,8 @@ public class ScoreData
     private int m_fileVersion;
 
     private int[] m_scores = new int[GameDefine.LEVEL_COUNT_PER_PAGE];
-    private bool[] m_hasCleardNormal = new bool[GameDefine.LEVEL_COUNT_PER_PAGE];
-    private bool[] m_hasCleardExtra = new bool[GameDefine.LEVEL_COUNT_PER_PAGE];
+    private bool[] m_hasClearedNormal = new bool[GameDefine.LEVEL_COUNT_PER_PAGE];
+    private bool[] m_hasClearedExtra = new bool[GameDefine.LEVEL_COUNT_PER_PAGE];
 
     public enum Types
     {
@@ -57,8 +57,8 @@ public class ScoreData
         for (int i = m_scores.Length, j = 0; j < i; ++j)
         {
             m_scores[j] = _DEFAULT_SCORE;
-            m_hasCleardNormal[j] = false;
-            m_hasCleardExtra[j] = false;
+            m_hasClearedNormal[j] = false;
+            m_hasClearedExtra[j] = false;
         }
     }
 
@@ -83,8 +83,8 @@ public class ScoreData
         for (int i = m_scores.Length, j = 0; j < i; ++j)
         {
             m_scores[j] = reader.ReadInt32();
-            m_hasCleardNormal[j] = reader.ReadBoolean();
-            m_hasCleardExtra[j] = reader.ReadBoolean();
+            m_hasClearedNormal[j] = reader.ReadBoolean();
+            m_hasClearedExtra[j] = reader.ReadBoolean();
         }
     }
 
@@ -100,8 +100,8 @@ public class ScoreData
         for (int i = m_scores.Length, j = 0; j < i; ++j)
         {
             writer.Write(m_scores[j]);
-            writer.Write(m_hasCleardNormal[j]);
-            writer.Write(m_hasCleardExtra[j]);
+            writer.Write(m_hasClearedNormal[j]);
+            writer.Write(m_hasClearedExtra[j]);
         }
     }
 
@@ -135,7 +135,7 @@ public class ScoreData
 
         if (mode == GameDefine.GameMode.Normal)
         {
-            return m_hasCleardNormal[index];
+            return m_hasClearedNormal[index];
         }
 
         // Time mode has no flag: a level counts as done once its score is above 0.
@@ -146,7 +146,7 @@ public class ScoreData
 
         if (mode == GameDefine.GameMode.Reverse)
         {
-            return m_hasCleardExtra[index];
+            return m_hasClearedExtra[index];
         }
 
         return false;
@@ -169,11 +169,11 @@ public class ScoreData
 
         if (mode == GameDefine.GameMode.Normal)
         {
-            m_hasCleardNormal[index] = isComplete;
+            m_hasClearedNormal[index] = isComplete;
         }
         else if (mode == GameDefine.GameMode.Reverse)
         {
-            m_hasCleardExtra[index] = isComplete;
+            m_hasClearedExtra[index] = isComplete;
         }
     }
 

@@ -82,21 +82,21 @@ public class UIEditorErrorChecker : System.IDisposable
     /// <summary>
     /// Collects each ID that occurs more than once, listing it only once.
     /// </summary>
-    private bool HasInvalidID( List<int> idList, ref List<int> dupulicates)
+    private bool HasInvalidID( List<int> idList, ref List<int> duplicates)
     {
-        dupulicates.Clear();
+        duplicates.Clear();
         
         int count = idList.Count;
         for( int i = 0; i < count; ++i)
         {
             int index = FindIndexCount(idList, idList[i]);
-            if(index > 1 && dupulicates.Contains(idList[i]) == false)
+            if(index > 1 && duplicates.Contains(idList[i]) == false)
             {
-                dupulicates.Add(idList[i]);
+                duplicates.Add(idList[i]);
             }
         }
 
-        return dupulicates.Count > 0;
+        return duplicates.Count > 0;
     }
 
     private string CreateDuplicatedMessage(string typeText, List<int> duplicates)

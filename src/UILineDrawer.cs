@@ -188,7 +188,7 @@ public class UILineDrawer : MonoBehaviour
 		{
 			if(m_connectedNodes[i] != null)
 			{
-				m_connectedNodes[i].DisconenctLine(this);
+				m_connectedNodes[i].DisconnectLine(this);
 			}
 			m_connectedNodes[i] = null;
 		}

@@ -202,7 +202,7 @@ public class UINode : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHa
 		return Point.Zero;
 	}
 
-	public void DisconenctLine(UILineDrawer line)
+	public void DisconnectLine(UILineDrawer line)
 	{
 		foreach(KeyValuePair<Directions, UILineDrawer> pair in m_lines)
 		{

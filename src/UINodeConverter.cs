@@ -31,11 +31,11 @@ public class UINodeConverter : UIEditorMapGenerator
     private bool	m_isOverWrite;
 
 	public string	FileName{ get{ return m_fileName; } }
-	public string	DefaultFilenName{ get; private set; }
+	public string	DefaultFileName{ get; private set; }
 
 	private void Start()
 	{
-		DefaultFilenName = m_fileName;
+		DefaultFileName = m_fileName;
 	}
 
 	public void ConvertNodes()
@@ -84,7 +84,7 @@ public class UINodeConverter : UIEditorMapGenerator
 		m_isOverWrite	= true;
 		m_fileName		= fileName;
 		_ConvertNodes();
-		m_fileName		= DefaultFilenName;
+		m_fileName		= DefaultFileName;
 	}
 
 	private void CreateOutput(string[,] data)
@@ -110,9 +110,9 @@ public class UINodeConverter : UIEditorMapGenerator
 		int columnCount = data.GetLength(1);
 		for(int row = 0; row < rowCount; ++row)
 		{
-			for(int colmns = 0; colmns < columnCount; ++colmns)
+			for(int column = 0; column < columnCount; ++column)
 			{
-				writer.AddData(data[row, colmns], false);
+				writer.AddData(data[row, column], false);
 			}
 			// An empty cell with the line-end flag closes each row.
 			writer.AddData(string.Empty, true);

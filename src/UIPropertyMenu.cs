@@ -27,7 +27,7 @@ public class UIPropertyMenu : MonoBehaviour
 	private UINode	m_selectedNode;
 	private int		m_frameCount;
 	private bool	m_isInitialized;
-	private bool	m_isUpdateDiabled;
+	private bool	m_isUpdateDisabled;
     
 	private void Start()
 	{
@@ -40,11 +40,11 @@ public class UIPropertyMenu : MonoBehaviour
 		/// </summary>
 		public void SetNode(UINode node)
 	{
-		m_isUpdateDiabled = true;
+		m_isUpdateDisabled = true;
 		UpdateProperty();
 		SetProperty(node.Data);
 		m_selectedNode = node;
-		m_isUpdateDiabled = false;
+		m_isUpdateDisabled = false;
 	}
 
 	public void SetProperty(UINodeData data)
@@ -77,7 +77,7 @@ public class UIPropertyMenu : MonoBehaviour
 	/// </summary>
 	public void UpdateProperty()
 	{
-		if(m_selectedNode == null || m_isUpdateDiabled)
+		if(m_selectedNode == null || m_isUpdateDisabled)
 		{
 			return;
 		}

@@ -15,7 +15,7 @@ public class UIUpdateButton : MonoBehaviour
 	/// </summary>
 	public void OnClick()
 	{
-		if(m_fileText.text.Contains(m_nodeConverter.DefaultFilenName) == false)
+		if(m_fileText.text.Contains(m_nodeConverter.DefaultFileName) == false)
 		{
 			Debug.Log ("File is NOT selected!\nFile Name = " + m_fileText.text);
 			m_nodeConverter.ShowMessage("File is NOT selected!\nFile Name = " + m_fileText.text);

@@ -132,7 +132,7 @@ public class ViewInput : MonoBehaviour
 
 		if ( ui.IsGaugeFull )
 		{
-			OnTimeGuageFull( ui );
+			OnTimeGaugeFull( ui );
 		}
 		else
 		{
@@ -141,7 +141,7 @@ public class ViewInput : MonoBehaviour
 		}
 	}
 
-	private void OnTimeGuageFull( InGameUI ui )
+	private void OnTimeGaugeFull( InGameUI ui )
 	{
 		var viewingState = Utility.FindGameStateManager().GetState( GameStateManager.States.Viewing ) as ViewingState;
 		// Each completed gaze adds 10 seconds of remaining time.

@@ -25,7 +25,7 @@ public class ViewingState : IState<GameStateManager.States>
     private int m_countDownStart = 6;
     private const int _TIMER_INCREMENT_DURATION = 25;
 
-    bool m_isStpoUpdate;
+    bool m_isStopUpdate;
 
     float m_timeAtIncrease;
     float m_incrementFrameCount;
@@ -65,7 +65,7 @@ public class ViewingState : IState<GameStateManager.States>
         : base(owner)
     {
         WasSkipped = false;
-        m_isStpoUpdate = false;
+        m_isStopUpdate = false;
         m_isIncreasingScore = false;
         m_timerText = timerText;
         m_timer = new Timer(duration);
@@ -258,7 +258,7 @@ public class ViewingState : IState<GameStateManager.States>
     public void SetupAnswer()
     {
         //Time is up falg
-        m_isStpoUpdate = true;
+        m_isStopUpdate = true;
     }
 
     /// <summary>
@@ -275,7 +275,7 @@ public class ViewingState : IState<GameStateManager.States>
     public override void Update(float delta)
     {
         // Set by SetupAnswer; checked before the timer so no time passes once the answer is due.
-        if (m_isStpoUpdate)
+        if (m_isStopUpdate)
         {
             Manager.ChangeState(GameStateManager.States.Answer);
             m_timerText.gameObject.SetActive(false);
@@ -340,7 +340,7 @@ public class ViewingState : IState<GameStateManager.States>
 
         SoundManager.Instance.StopBGM(1.0f);
 
-        if (m_isStpoUpdate)
+        if (m_isStopUpdate)
         {
             UpdateViewResult();
         }

@@ -22,7 +22,7 @@ public class WaitAnswerState : IState<GameStateManager.States>
     Map2D m_map2D;          //2D Map
 
     GameObject m_cursor;
-    GameObject m_waitAnsewerUI;
+    GameObject m_waitAnswerUI;
 
     States m_state;
 
@@ -42,7 +42,7 @@ public class WaitAnswerState : IState<GameStateManager.States>
         m_messageText = messageText;
         m_waitLocator = waitLocator;
         m_timerText = timerText;
-        m_waitAnsewerUI = waitAnswerUI;
+        m_waitAnswerUI = waitAnswerUI;
 
         m_mapPrefab = map2DPrefab;
         m_map2D = null;
@@ -85,7 +85,7 @@ public class WaitAnswerState : IState<GameStateManager.States>
         SetCameraToWaitLocation();
 
         // A new UI copy is made on every entry into this state.
-        GameObject.Instantiate( m_waitAnsewerUI, Vector3.zero, Quaternion.identity );
+        GameObject.Instantiate( m_waitAnswerUI, Vector3.zero, Quaternion.identity );
     }
 
     /// <summary>
