@@ -73,11 +73,11 @@ public class AnswerMenu : MonoBehaviour {
             return;
         }
 
-        // Voice types 10 through 16 (seven in all) are removed when the menu is destroyed.
-        int childCount = 7;
+        // The seven voice types Forward through Treasure are removed when the menu is destroyed.
+        int voiceCount = 7;
 
-        for (int i = 0; i < childCount; i++) {
-            SoundManager.Instance.RemoveVoice((SoundManager.VoiceType)(10 + i));
+        for (int i = 0; i < voiceCount; i++) {
+            SoundManager.Instance.RemoveVoice(SoundManager.VoiceType.Forward + i);
         }
     }
 

@@ -66,7 +66,7 @@ public class AnswerState : IState<GameStateManager.States>
 	Adventurere m_adventurere2D;
 	FixedMapGenerator m_mapGenerator;
 	Grid m_grid;
-	bool m_hasFaded;
+	bool m_hasReachedGoal;
 
 	Map2D m_map2D;
 
@@ -75,7 +75,7 @@ public class AnswerState : IState<GameStateManager.States>
 
 	public AnswerState(StateManager<GameStateManager.States> owner, TextMesh messageText, AnswerMenu answerUI, Transform answerCameraLocation, IFader fader, GameObject exitObject, Adventurere adventurerePrefab) : base(owner)
 	{
-		m_hasFaded = false;
+		m_hasReachedGoal = false;
 		m_messageText = messageText;
 		m_answerUIPrefab = answerUI;
 		m_fader = fader;
@@ -187,8 +187,8 @@ public class AnswerState : IState<GameStateManager.States>
 
 	void SetupMap()
 	{
-		GameObject component = GameObject.FindGameObjectWithTag("MapGenerator");
-		m_mapGenerator = component.GetComponent<FixedMapGenerator>();
+		GameObject mapGeneratorObject = GameObject.FindGameObjectWithTag("MapGenerator");
+		m_mapGenerator = mapGeneratorObject.GetComponent<FixedMapGenerator>();
 		m_grid = m_mapGenerator.Grid;
 		m_grid.SetAllCellActive(true);
 
@@ -571,10 +571,10 @@ public class AnswerState : IState<GameStateManager.States>
 	void OnEndVoice()
 	{
 		// Runs once; later frames in MoveMap only return.
-		if (!m_hasFaded)
+		if (!m_hasReachedGoal)
 		{
 			StartReachGoal();
-			m_hasFaded = true;
+			m_hasReachedGoal = true;
 			m_messageText.gameObject.SetActive(false);
 		}
 	}

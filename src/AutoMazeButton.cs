@@ -11,7 +11,7 @@ public class AutoMazeButton : ChangeSceneButton
 
     protected override void ChangeScene()
     {
-        SingletonMonoBehaviour<GameData>.Instance.SystemData.EnableFirstTimeFlag();
+        SingletonMonoBehaviour<GameData>.Instance.SystemData.DisableFirstTimeFlag();
         SingletonMonoBehaviour<GameData>.Instance.SaveSystemData();
         // The first-time flag is saved before the mode is set and the game is set up for it.
         SingletonMonoBehaviour<GameData>.Instance.LocalData.GameMode = GameDefine.GameMode.Automatic;

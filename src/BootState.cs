@@ -31,9 +31,9 @@ public class BootState : IState<GameStateManager.States>
             // chosen on the wait-for-input screen.
             if (IsChangingToTitle)
             {
-                WaitInputState st = (Manager.GetState(GameStateManager.States.WaitingForInput) as WaitInputState);
-                st.OnSelect();
-                st.OnExit(m_startState);
+                WaitInputState waitInputState = (Manager.GetState(GameStateManager.States.WaitingForInput) as WaitInputState);
+                waitInputState.OnSelect();
+                waitInputState.OnExit(m_startState);
             }
 
             // Runs once; after this change the manager no longer updates this state.

@@ -7,20 +7,20 @@ public class FirstTimeTipsWindow : UIMenuWindowBase
         // Checked so nothing writes to GameData if it was already destroyed during shutdown.
         if(SingletonMonoBehaviour<GameData>.HasInstance)
         {
-            SingletonMonoBehaviour<GameData>.Instance.SystemData.EnableFirstTimeFlag();
+            SingletonMonoBehaviour<GameData>.Instance.SystemData.DisableFirstTimeFlag();
             SingletonMonoBehaviour<GameData>.Instance.SaveSystemData();
         }
     }
 
     protected override void OnCloseEnd()
     {
-        RectTransform parent = GetComponent<RectTransform>();
+        RectTransform window = GetComponent<RectTransform>();
 
-        Transform box = parent.GetChild(1);
-        Transform prevParent = parent.parent;
+        Transform box = window.GetChild(1);
+        Transform windowParent = window.parent;
         // The box moves under the sibling just before this window's parent; the parent must not be
         // first among its siblings.
-        Transform receiver = prevParent.parent.GetChild(prevParent.GetSiblingIndex() - 1);
+        Transform receiver = windowParent.parent.GetChild(windowParent.GetSiblingIndex() - 1);
 
         box.SetParent(receiver, true);
     }

@@ -115,9 +115,9 @@ public class FixedMapGenerator : BaseMapGenerator
 
 	private Room CreateRoom (int x, int y)
 	{
-		MapData.CellData mapData = m_mapData.GetData(x, y);
+		MapData.CellData cellData = m_mapData.GetData(x, y);
 		
-		if (mapData.IsEmptyRoom)
+		if (cellData.IsEmptyRoom)
 		{
 			return null;
 		}
@@ -126,28 +126,28 @@ public class FixedMapGenerator : BaseMapGenerator
 		int uniqueIndex = -1;
 
 		// The cell type is an index into m_settings.Rooms.
-		Transform temp = GameObject.Instantiate<GameObject>(m_settings.Rooms[mapData.Type]).transform;
-		Room roomScript = temp.GetComponent<Room>();
+		Transform roomTransform = GameObject.Instantiate<GameObject>(m_settings.Rooms[cellData.Type]).transform;
+		Room roomScript = roomTransform.GetComponent<Room>();
 		
 		roomScript.IsCreateRoom = true;
 		
 		// Rows go toward negative Z, so row 0 is furthest forward.
-		temp.position = new Vector3(x * m_cellSpacing.x, 0, -y * m_cellSpacing.y);
+		roomTransform.position = new Vector3(x * m_cellSpacing.x, 0, -y * m_cellSpacing.y);
 
-		if (mapData.HasCameraLocator)
+		if (cellData.HasCameraLocator)
 		{
-			roomScript.CameraLocatorID = mapData.LocatorID;
+			roomScript.CameraLocatorID = cellData.LocatorID;
 		}
 		else
 		{
 			roomScript.CameraLocatorID = -1;
 		}
 		
-		if (mapData.Target == MapData.CellData.TargetType.Start)
+		if (cellData.Target == MapData.CellData.TargetType.Start)
 		{
 
 			Transform start = GameObject.Instantiate<GameObject>(m_startObject).transform;
-			start.parent = temp;
+			start.parent = roomTransform;
 			start.ResetLocal();
 			start.Rotate(Vector3.up, roomScript.GetStartRotation());
 			roomScript.IsTarget = true;
@@ -157,11 +157,11 @@ public class FixedMapGenerator : BaseMapGenerator
 			// Start and goal rooms lose their ItemCreator so no items are placed in them.
 			GameObject.Destroy(roomScript.GetComponent<ItemCreator>());
 		}
-		else if (mapData.Target == MapData.CellData.TargetType.Goal)
+		else if (cellData.Target == MapData.CellData.TargetType.Goal)
 		{
 
 			Transform goal = GameObject.Instantiate<GameObject>(m_goalObject).transform;
-			goal.parent = temp;
+			goal.parent = roomTransform;
 			goal.ResetLocal();
 			goal.Rotate(Vector3.up, roomScript.GetStartRotation());
 			roomScript.IsTarget = true;
@@ -173,7 +173,7 @@ public class FixedMapGenerator : BaseMapGenerator
 			GameObject.Destroy(roomScript.GetComponent<ItemCreator>());
 		}
 		
-		if (mapData.HasUniqueObject)
+		if (cellData.HasUniqueObject)
 		{
 			// Once all unique objects are used, no more are made and the room's UniqueType stays
 			// -1.
@@ -181,23 +181,23 @@ public class FixedMapGenerator : BaseMapGenerator
 
 			if (unique != null)
 			{
-				unique.parent = temp;
+				unique.parent = roomTransform;
 				unique.localPosition = Vector3.zero;
 				unique.localScale = Vector3.one;
 			}
 		}
 		
-		roomScript.HasGhost = mapData.HasGhostLocator;
+		roomScript.HasGhost = cellData.HasGhostLocator;
 		
-		if (mapData.HasGhostLocator)
+		if (cellData.HasGhostLocator)
 		{
 			GhostLocator ghostLocator = GameObject.Instantiate<GhostLocator>(m_ghostLocatorPrefab);
-			Transform myTransform = ghostLocator.transform;
+			Transform ghostTransform = ghostLocator.transform;
 			
-			myTransform.parent = temp;
-			myTransform.ResetLocal();
+			ghostTransform.parent = roomTransform;
+			ghostTransform.ResetLocal();
 			
-			ghostLocator.ID = mapData.GhostLocatorID;
+			ghostLocator.ID = cellData.GhostLocatorID;
 		}
 		
 		m_grid.GetCell(x, y).Room = roomScript;

@@ -213,7 +213,7 @@ public class GameData : SingletonMonoBehaviour<GameData>
     {
         m_systemData.Clear();
 
-        for (int page = m_scoreDataList.Count, i = 0; i < page; ++i)
+        for (int count = m_scoreDataList.Count, i = 0; i < count; ++i)
         {
             m_scoreDataList[i].Clear();
         }

@@ -149,13 +149,13 @@ public class Ghost : MonoBehaviour
     /// </summary>
     private int GetNextLocation()
     {
-        int nextLocatorID = m_currentTargetIndex + 1;
-        if (nextLocatorID >= m_locations.Count)
+        int nextIndex = m_currentTargetIndex + 1;
+        if (nextIndex >= m_locations.Count)
         {
-            nextLocatorID = 0;
+            nextIndex = 0;
         }
 
-        return nextLocatorID;
+        return nextIndex;
     }
 
     private void OnMoveEnd()

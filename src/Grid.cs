@@ -243,9 +243,9 @@ public class Grid : MonoBehaviour
 	public bool IsPlacableCell(Cell cell, Transform excludedConnector)
 	{
 		// Uses the cell's room, so the cell must already hold a room.
-		int connectedCount = cell.Room.ConnectorRoot.childCount;
+		int connectorCount = cell.Room.ConnectorRoot.childCount;
 
-		for (int i = 0; i < connectedCount; ++i) 
+		for (int i = 0; i < connectorCount; ++i) 
 		{
 			Transform connector = cell.Room.ConnectorRoot.GetChild(i);
 

@@ -23,8 +23,8 @@ public class ItemCreator : MonoBehaviour {
         int index = 0;
         var parentTransform = transform;
         int childCount = parentTransform.childCount;
-        for (int mCount = 0; mCount < childCount; mCount++) {
-            var childTransform = parentTransform.GetChild(mCount);
+        for (int childIndex = 0; childIndex < childCount; childIndex++) {
+            var childTransform = parentTransform.GetChild(childIndex);
 
             // Only children tagged "ItemsLocator" get items; the index counts those children only,
             // in child order.

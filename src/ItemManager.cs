@@ -45,8 +45,8 @@ public class ItemManager : SingletonMonoBehaviour<ItemManager> {
         int count = 9999;
 
         int countTypes = m_itemList.Count;
-        for (int itemCount = 0; itemCount < countTypes; itemCount++) {
-            m_itemList[itemCount].Count = count;
+        for (int index = 0; index < countTypes; index++) {
+            m_itemList[index].Count = count;
         }
     }
 
@@ -81,19 +81,19 @@ public class ItemManager : SingletonMonoBehaviour<ItemManager> {
         return m_itemList[index].Prefab;
     }
 
-    GameObject GetNextItem(ItemCreator room, int itemListIndex) {
+    GameObject GetNextItem(ItemCreator creator, int itemListIndex) {
 
         int index = 0;
         if( HasSpawnableItem ) {
-            index = SelectPrefab(room);
+            index = SelectPrefab(creator);
         }
         else {
-            index = GetRandomPrefabIndex(room);
+            index = GetRandomPrefabIndex(creator);
         }
 
-        RecordItem(index, room, itemListIndex);
+        RecordItem(index, creator, itemListIndex);
         // The type is added to the room here and again by ItemCreator after spawning.
-        room.Room.AddItemTypeToList((Item.ItemTypes)index);
+        creator.Room.AddItemTypeToList((Item.ItemTypes)index);
         return m_itemList[index].Prefab;
     }
 

@@ -207,11 +207,11 @@ public class ItemRecorder : MonoBehaviour {
         m_itemTypes[y, x].OrderBy(o => o.ID);
 
         string retVal = string.Empty;
-        for (int mCount = 0; mCount < count; mCount++) {
-            if (mCount > 0) {
+        for (int i = 0; i < count; i++) {
+            if (i > 0) {
                 retVal += _ITEM_SEPARATOR;
             }
-            retVal += m_itemTypes[y, x][mCount].Data;
+            retVal += m_itemTypes[y, x][i].Data;
         }
 
         return retVal;

@@ -26,8 +26,8 @@ public class LevelButtonManager : MonoBehaviour
     {
         var myTransform = transform;
 
-        int siblings = myTransform.childCount;
-        for( int index = 0; index < siblings; ++index )  //Each level panel
+        int panelCount = myTransform.childCount;
+        for( int index = 0; index < panelCount; ++index )  //Each level panel
         {
             Transform panel = myTransform.GetChild(index);
 

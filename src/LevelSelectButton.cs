@@ -26,7 +26,7 @@ public class LevelSelectButton : UIMainMenuText, IBeginDragHandler, IDragHandler
 
     #region private
     float m_dragDistance;
-    Vector2 m_dragStartDelta;
+    Vector2 m_dragStartPosition;
     ScrollRect m_scrollRect;
     HorizontalScrollSnap m_scrollSnap;
     Transform m_transform;
@@ -129,12 +129,12 @@ public class LevelSelectButton : UIMainMenuText, IBeginDragHandler, IDragHandler
         return Singleton<TableManager>.Instance.MenuTextTable.GetMessage((int)messageType) + level;
     }
 
-    void DisableAllIcons(Transform child)
+    void DisableAllIcons(Transform icons)
     {
-        int childCount = child.childCount;
+        int childCount = icons.childCount;
         for (int i = 0; i < childCount; i++)
         {
-            child.GetChild(i).gameObject.SetActive(false);
+            icons.GetChild(i).gameObject.SetActive(false);
         }
     }
 
@@ -194,7 +194,7 @@ public class LevelSelectButton : UIMainMenuText, IBeginDragHandler, IDragHandler
         m_isDragged = true;
         m_canClick = true;
 
-        m_dragStartDelta = eventData.position;
+        m_dragStartPosition = eventData.position;
         m_scrollRect.OnBeginDrag(eventData);
         m_scrollSnap.OnBeginDrag(eventData);
     }
@@ -214,7 +214,7 @@ public class LevelSelectButton : UIMainMenuText, IBeginDragHandler, IDragHandler
     {
         // This is the squared distance from where the drag began to the pointer, compared against
         // 2.5.
-        m_dragDistance = Vector2.SqrMagnitude(eventData.position - m_dragStartDelta);
+        m_dragDistance = Vector2.SqrMagnitude(eventData.position - m_dragStartPosition);
         m_canClick = (m_dragDistance < _MIN_DRAG_DISTANCE_TO_SCROLL);
         Debug.Log(m_dragDistance);
     }

@@ -31,14 +31,14 @@ public class LevelSettingTable {
         m_csvReader.Clear ();
         m_csvReader.Load("Tables/LevelData");
 
-        int countRows = m_csvReader.RowCount;
-        for (int rowCount = 0; rowCount < countRows; rowCount++) {
-            int columnSize = 0;
+        int rowCount = m_csvReader.RowCount;
+        for (int row = 0; row < rowCount; row++) {
+            int column = 0;
 
             // Columns are read in order: level first, then total room count, which is stored as
             // Duration.
-            int level = m_csvReader.GetInt(rowCount,columnSize++);
-            int totalRoomNum = m_csvReader.GetInt(rowCount,columnSize++);
+            int level = m_csvReader.GetInt(row,column++);
+            int totalRoomNum = m_csvReader.GetInt(row,column++);
 
             LevelSettings data = new LevelSettings ();
             data.ID = level;

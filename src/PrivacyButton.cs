@@ -15,18 +15,18 @@ public class PrivacyButton : MonoBehaviour
         // is the one that takes effect.
         m_fader =  GameObject.FindGameObjectWithTag("MenuUI").GetComponent<MainMenu>().GetFader();
 
-        GameObject instantiatedWithTag = GameObject.FindGameObjectWithTag("MenuUI");
+        GameObject menuUIObject = GameObject.FindGameObjectWithTag("MenuUI");
 
-        Component[] components = instantiatedWithTag.GetComponents<Component>();
+        Component[] components = menuUIObject.GetComponents<Component>();
         Debug.Log(components.Length);
      
         // Casting each component to MainMenu throws for every other component, and that is caught
         // and logged.
-        foreach(Component ii in components)
+        foreach(Component component in components)
         {              
             try
             {
-                m_fader = ((MainMenu)ii).GetFader();
+                m_fader = ((MainMenu)component).GetFader();
                 Debug.Log("Success");
                 
             }
@@ -37,7 +37,7 @@ public class PrivacyButton : MonoBehaviour
             }
         }
 
-        m_fader = instantiatedWithTag.GetComponent<MainMenu>().GetFader();
+        m_fader = menuUIObject.GetComponent<MainMenu>().GetFader();
     }
     public void OnClick()
     {

@@ -284,9 +284,9 @@ public class Room : MonoBehaviour
 	{
 		List<RoomConnector> comparators = new List<RoomConnector>();
 
-		int connectedCount = m_connectorRoot.childCount;
+		int connectorCount = m_connectorRoot.childCount;
 
-		for (int i = 0; i < connectedCount; ++i) 
+		for (int i = 0; i < connectorCount; ++i) 
 		{
 			Transform connector = m_connectorRoot.GetChild(i);
 
@@ -414,16 +414,16 @@ public class Room : MonoBehaviour
 	public List<Point> GetDirectionsToConnectedRooms()
 	{
 		List<Point> pointList = new List<Point>();
-		int connectedCount = m_connectorRoot.childCount;
+		int connectorCount = m_connectorRoot.childCount;
 
-		for (int i = 0; i < connectedCount; ++i) 
+		for (int i = 0; i < connectorCount; ++i) 
 		{
 			Transform connector = m_connectorRoot.GetChild(i);
 			
-			Vector3 oppositeDirection = connector.GetComponent<RoomConnector>().GetDirectionVectorFromRoom();
+			Vector3 direction = connector.GetComponent<RoomConnector>().GetDirectionVectorFromRoom();
 			
 			// Casting truncates, so only exact axis directions give a unit step.
-			pointList.Add(new Point ((int)oppositeDirection.x, (int)oppositeDirection.z));
+			pointList.Add(new Point ((int)direction.x, (int)direction.z));
 		}
 
 		return pointList;

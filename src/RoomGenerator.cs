@@ -107,8 +107,8 @@ public class RoomGenerator : MonoBehaviour
 		if (root == null)
 			return; 
 
-		int rootCount = root.childCount;
-		for (int i = 0; i < rootCount; ++i) 
+		int connectorCount = root.childCount;
+		for (int i = 0; i < connectorCount; ++i) 
 		{
 			// This if check configure the deadend activation.
 			if (roomList.Count == 0 && !isAddDeadend)

@@ -292,7 +292,7 @@ public class RoomTypeGenerator
 
 	private int ConvertToMirrorID( int id, int roomStartID )
 	{
-		// This helper is never called by the shown methods.
+		// This helper is not called anywhere.
 		if ( id <= roomStartID + 1 )
 		{
 			return id + 2;

@@ -177,14 +177,14 @@ public class ScoreData
         }
     }
 
-    public void UpdateScore(int level, int score, bool isSave = true)
+    public void UpdateScore(int index, int score, bool isSave = true)
     {
-        // level is used as the 0-based slot within this page; out-of-range values are dropped.
-        if (IsInvalidIndex(level))
+        // index is the 0-based slot within this page; out-of-range values are dropped.
+        if (IsInvalidIndex(index))
         {
             return;
         }
 
-        m_scores[level] = score;
+        m_scores[index] = score;
     }
 }

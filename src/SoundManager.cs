@@ -34,7 +34,8 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
 
     /// <summary>
     /// The order is counted on: ViewingState adds to Countdown_1, AnswerState subtracts from
-    /// Count_3, AnswerMenu removes 10 to 16, MainMenuGameMode adds 0 to 2 to StartGame0_0/1_0.
+    /// Count_3, AnswerMenu removes Forward to Treasure, MainMenuGameMode adds 0 to 2 to
+    /// StartGame0_0/1_0.
     /// </summary>
     public enum VoiceType
     {

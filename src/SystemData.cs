@@ -38,7 +38,7 @@ public class SystemData
 		m_gameVersion = 0;
 	}
 
-	public void EnableFirstTimeFlag()
+	public void DisableFirstTimeFlag()
 	{
 		m_isFirstTime = false;
 	}

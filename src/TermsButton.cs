@@ -12,18 +12,18 @@ public class TermsButton : MonoBehaviour {
         // wins.
         m_fader = GameObject.FindGameObjectWithTag("MenuUI").GetComponent<MainMenu>().GetFader();
 
-        GameObject instantiatedWithTag = GameObject.FindGameObjectWithTag("MenuUI");
+        GameObject menuUIObject = GameObject.FindGameObjectWithTag("MenuUI");
 
-        Component[] components = instantiatedWithTag.GetComponents<Component>();
+        Component[] components = menuUIObject.GetComponents<Component>();
         Debug.Log(components.Length);
 
         // Every component that is not a MainMenu throws on the cast, and that is caught and
         // logged.
-        foreach (Component ii in components)
+        foreach (Component component in components)
         {
             try
             {
-                m_fader = ((MainMenu)ii).GetFader();
+                m_fader = ((MainMenu)component).GetFader();
                 Debug.Log("Success");
 
             }
@@ -34,7 +34,7 @@ public class TermsButton : MonoBehaviour {
             }
         }
 
-        m_fader = instantiatedWithTag.GetComponent<MainMenu>().GetFader();
+        m_fader = menuUIObject.GetComponent<MainMenu>().GetFader();
     }
 
     public void OnClick()

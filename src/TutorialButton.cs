@@ -19,7 +19,7 @@ public class TutorialButton : ChangeSceneButton
 	protected override void ChangeScene ()
 	{
 		//Set the first time round flag in system data and save it.
-		SingletonMonoBehaviour<GameData>.Instance.SystemData.EnableFirstTimeFlag();
+		SingletonMonoBehaviour<GameData>.Instance.SystemData.DisableFirstTimeFlag();
 		SingletonMonoBehaviour<GameData>.Instance.SaveSystemData();
 		
 		Debug.Log("Changing tutorial scene");

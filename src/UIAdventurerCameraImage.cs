@@ -84,8 +84,8 @@ public class UIAdventurerCameraImage : MonoBehaviour {
 
         Vector3 pos = m_transform.localPosition;
 
-        Rect r = (m_transform.parent as RectTransform).rect;
-        m_scaleTweener.Start(new Vector2(m_startRect.width, m_startRect.height), new Vector2(r.width, r.height), duration);
+        Rect parentRect = (m_transform.parent as RectTransform).rect;
+        m_scaleTweener.Start(new Vector2(m_startRect.width, m_startRect.height), new Vector2(parentRect.width, parentRect.height), duration);
         m_positionTweener.Start(new Vector2(pos.x, pos.y), Vector2.zero, duration, null);
     }
 

@@ -89,8 +89,8 @@ public class UIEditorErrorChecker : System.IDisposable
         int count = idList.Count;
         for( int i = 0; i < count; ++i)
         {
-            int index = FindIndexCount(idList, idList[i]);
-            if(index > 1 && duplicates.Contains(idList[i]) == false)
+            int occurrences = FindIndexCount(idList, idList[i]);
+            if(occurrences > 1 && duplicates.Contains(idList[i]) == false)
             {
                 duplicates.Add(idList[i]);
             }
@@ -115,17 +115,17 @@ public class UIEditorErrorChecker : System.IDisposable
 
     private int FindIndexCount(List<int> idList, int id)
     {
-        int index = 0;
+        int occurrences = 0;
         int count = idList.Count;
 		for(int i = 0; i < count; ++i)
 		{
             if(idList[i] == id)
             {
-                index++;
+                occurrences++;
             }
 		}
 
-        return index;
+        return occurrences;
     }
 
     #region Unique Error

@@ -55,13 +55,13 @@ public class UIEditorFileLoader
 
 	private void SetLinesToNode( UINode node, MapData.CellData data )
 	{
-		var roomTypeGenerator = new UIRoomDirectionGenerator();
-		List<UINode.Directions> array = roomTypeGenerator.CreateLineDirectionFromType( data.Type );
+		var directionGenerator = new UIRoomDirectionGenerator();
+		List<UINode.Directions> directions = directionGenerator.CreateLineDirectionFromType( data.Type );
 
-		int count = array.Count;
+		int count = directions.Count;
 		for ( int i = 0; i < count; ++i )
 		{
-			ConnectLineToDirection( node, array[ i ] );
+			ConnectLineToDirection( node, directions[ i ] );
 		}
 	}
 

@@ -20,12 +20,12 @@ public class UIEditorMapGenerator : MonoBehaviour
 
 	protected void DestroyAllObjectWithTag( string tag)
 	{
-		var ghosts = GameObject.FindGameObjectsWithTag(tag);
+		var objects = GameObject.FindGameObjectsWithTag(tag);
 
-		var length = ghosts.Length;
+		var length = objects.Length;
 		for(int i = 0; i < length; ++i)
 		{
-			Destroy( ghosts[ i ] );
+			Destroy( objects[ i ] );
 		}
 	}
 }

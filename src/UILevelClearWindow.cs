@@ -59,9 +59,9 @@ public class UILevelClearWindow : MonoBehaviour {
     }
 
     private void SaveScore(int scoreIndex, ScoreData data) {
-        var score = Utility.GetRemainingTime();
+        var remainingTime = Utility.GetRemainingTime();
 
-        data.UpdateScore(scoreIndex, ScoreCalculator.CalculateScoreFromTime(score), true);
+        data.UpdateScore(scoreIndex, ScoreCalculator.CalculateScoreFromTime(remainingTime), true);
     }
 
     private void SaveClearLevel(int scoreIndex, ScoreData data) {

@@ -120,9 +120,7 @@ public static class Utility
 		if ( parent == null )
 			return null;
 
-		var controller = parent.GetComponent<CameraLocationSetter>();
-
-		return controller;
+		return parent.GetComponent<CameraLocationSetter>();
 	}
 
 	/// <summary>
@@ -185,11 +183,11 @@ public static class Utility
 	{
 		// This uses the same "Fader" tag as FindUIFader but looks up the interface. Either lookup
 		// works as long as the object implements IFader.
-		var ui = GameObject.FindGameObjectWithTag( "Fader" );
-		if ( ui == null )
+		var fader = GameObject.FindGameObjectWithTag( "Fader" );
+		if ( fader == null )
 			return null;
 
-		return ui.GetComponent<IFader>();
+		return fader.GetComponent<IFader>();
 	}
 
 	/// <summary>

@@ -35,7 +35,7 @@ public class ViewingState : IState<GameStateManager.States>
     readonly int[] _BGM_CHANGE_TIMES = { 30, 10 };
     private int m_bgmStep;
 
-    bool m_isIncreasingScore;
+    bool m_isIncreasingTime;
 
     bool m_redText;
 
@@ -66,7 +66,7 @@ public class ViewingState : IState<GameStateManager.States>
     {
         WasSkipped = false;
         m_isStopUpdate = false;
-        m_isIncreasingScore = false;
+        m_isIncreasingTime = false;
         m_timerText = timerText;
         m_timer = new Timer(duration);
         m_cameraController = null;
@@ -137,7 +137,7 @@ public class ViewingState : IState<GameStateManager.States>
 
     void UpdateTimerText()
     {
-        if (m_isIncreasingScore)
+        if (m_isIncreasingTime)
         {
             return;
         }
@@ -294,25 +294,25 @@ public class ViewingState : IState<GameStateManager.States>
     {
         m_timer.Update(delta);
 
-        if (m_isIncreasingScore)
+        if (m_isIncreasingTime)
         {
             // Shows the time rising over 25 frames from the value before AddTime, up to 10 seconds
             // above it. The real timer has already moved, so this only changes the display.
-            float t = Mathf.Lerp(m_timeAtIncrease, m_timeAtIncrease + 10.0f, m_incrementFrameCount / _TIMER_INCREMENT_DURATION);
+            float shownTime = Mathf.Lerp(m_timeAtIncrease, m_timeAtIncrease + 10.0f, m_incrementFrameCount / _TIMER_INCREMENT_DURATION);
             m_incrementFrameCount++;
 
             // Ends early when the shown value reaches the real time, so an added amount under 10
             // never shows too high for long.
-            if (m_incrementFrameCount >= _TIMER_INCREMENT_DURATION || t >= m_timer.RemainingTime)
+            if (m_incrementFrameCount >= _TIMER_INCREMENT_DURATION || shownTime >= m_timer.RemainingTime)
             {
-                m_isIncreasingScore = false;
-                t = m_timer.RemainingTime; //Just to be sure terminate at correct time
+                m_isIncreasingTime = false;
+                shownTime = m_timer.RemainingTime; //Just to be sure terminate at correct time
                 Debug.Log("End Increment");
             }
 
             Debug.Log("Time Increment");
 
-            SetTimerText(t);
+            SetTimerText(shownTime);
 
             return;
         }
@@ -422,7 +422,7 @@ public class ViewingState : IState<GameStateManager.States>
     {
         //Allow the timer to be increased modestly
         m_incrementFrameCount = 0;
-        m_isIncreasingScore = true;
+        m_isIncreasingTime = true;
         m_timeAtIncrease = m_timer.RemainingTime;
 
         m_timer.AddRemainingTime(amountToAdd);

@@ -339,7 +339,7 @@ public class MapDataTests
         data.SetComplete(GameDefine.GameMode.Normal, index);
         data.SetComplete(GameDefine.GameMode.Reverse, index);
         Page(3, out index).SetComplete(GameDefine.GameMode.Normal, index);
-        GameData.Instance.SystemData.EnableFirstTimeFlag();
+        GameData.Instance.SystemData.DisableFirstTimeFlag();
         GameData.Instance.Save();
 
         Reboot(Application.persistentDataPath);
@@ -366,7 +366,7 @@ public class MapDataTests
         Boot();
         int index;
         Page(2, out index).UpdateScore(index, 50);
-        GameData.Instance.SystemData.EnableFirstTimeFlag();
+        GameData.Instance.SystemData.DisableFirstTimeFlag();
         GameData.Instance.Save();
         foreach (string file in new[] { "score0", "system" })
         {

@@ -399,7 +399,7 @@ public class MenuOptionTests
     {
         Host.Reset();
         // A returning player: no first-time window.
-        Host.Boot().SystemData.EnableFirstTimeFlag();
+        Host.Boot().SystemData.DisableFirstTimeFlag();
         var canvas = Ui("MenuUI");
         canvas.tag = "MenuUI";
         var fader = InactiveFader(canvas.transform);
