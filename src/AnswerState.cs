@@ -415,7 +415,7 @@ public class AnswerState : IState<GameStateManager.States>
 		}
 
 		// Adding 1 makes the display read 3, 2, 1 instead of 2, 1, 0 for the remaining time.
-		m_answerMenu.SetCountdownText(m_timer.RemainingTime + 1.0f, 3.0f);
+		m_answerMenu.SetCountdownText(m_timer.RemainingTime + 1.0f, _COUNT_DOWN_DURATION);
 
 		if (!IsNextCountdownStep)
 		{

@@ -5,7 +5,7 @@ public class AutoMazeButton : ChangeSceneButton
     protected override void PlaySE()
     {
         // The music fade starts before the base sound effect plays.
-        SoundManager.Instance.StopBGM(0.65f);
+        SoundManager.Instance.StopBGM(GameDefine.FADE_DURATION);
         base.PlaySE();
     }
 

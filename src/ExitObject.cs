@@ -14,9 +14,9 @@ public class ExitObject : StaireCursor
 		{
 			// In the tutorial, leaving fades to black and returns to the main menu; otherwise the
 			// viewing state ends.
-			Utility.FindFader().StartFade(m_targetColour, Color.black, 0.65f, OnFinishedFade);
+			Utility.FindFader().StartFade(m_targetColour, Color.black, GameDefine.FADE_DURATION, OnFinishedFade);
 
-			SingletonMonoBehaviour<SoundManager>.Instance.StopBGM(0.65f);
+			SingletonMonoBehaviour<SoundManager>.Instance.StopBGM(GameDefine.FADE_DURATION);
 
 		}
 		else
@@ -34,7 +34,7 @@ public class ExitObject : StaireCursor
 		defaultColour.a = 0;
 		
 		// m_rate is a percentage from 0 to 100; at 50 the fader has half the target alpha.
-		Color color = Color.Lerp(defaultColour, m_targetColour, m_rate / 100f);
+		Color color = Color.Lerp(defaultColour, m_targetColour, m_rate / GameDefine.MAX_PERCENTAGE);
 		m_fader.SetColour(color);
 		
 	}

@@ -56,7 +56,7 @@ public class FadingState : IState<GameStateManager.States>
             // Starts fully opaque from the fader's current hue and clears to transparent over 0.65
             // seconds.
             startColour.a = 1;
-            m_fader.StartFade(startColour, new Color(startColour.r, startColour.g, startColour.b, 0), 0.65f);
+            m_fader.StartFade(startColour, new Color(startColour.r, startColour.g, startColour.b, 0), GameDefine.FADE_DURATION);
         }
         else if (prevState == GameStateManager.States.Viewing)
         {

@@ -68,7 +68,7 @@ public class FixedMapGenerator : BaseMapGenerator
 		if (data.IsTimeTrial)
 		{
 			// In time trials the view time is 60 seconds per view, e.g. 3 views give 180.
-			data.ViewDuration = (60) * m_mapData.NumberOfViews;
+			data.ViewDuration = GameDefine.TIME_TRIAL_VIEW_DURATION * m_mapData.NumberOfViews;
 		}
 	}
 

@@ -25,14 +25,14 @@ public class GameBoot : MonoBehaviour
     {
         if (m_frameCount >= m_waitFrames)
         {
-            Application.targetFrameRate = 60;
+            Application.targetFrameRate = GameDefine.FPS;
 
             // Benchmark mode forces auto mode and goes straight to the random scene, whatever
             // m_sceneToLoad says.
             if (SingletonMonoBehaviour<GameData>.Instance.LocalData.IsBenchmarkMode)
             {
                 SingletonMonoBehaviour<GameData>.Instance.LocalData.IsAutoMode = true;
-                SingletonMonoBehaviour<GameData>.Instance.LocalData.ViewDuration = -1.0f;
+                SingletonMonoBehaviour<GameData>.Instance.LocalData.ViewDuration = GameDefine.NO_LIMIT_VIEW_DURATION;
 
                 Utility.ChangeScene(SceneTypes.Random, Utility.SceneLoadType.Normal);
             }

@@ -111,7 +111,7 @@ public class GameStateManager : MonoBehaviour
         LocalData localData = GameData.Instance.LocalData;
         if (localData.IsTutorial)
         {
-            m_mapViewDuration = -1.0f;
+            m_mapViewDuration = GameDefine.NO_LIMIT_VIEW_DURATION;
         }
         else
         {
@@ -208,8 +208,8 @@ public class GameStateManager : MonoBehaviour
         {
             return false;
         }
-        // Build index 6 and the boot, game-over and answer stages never allow pausing.
-        if (SceneManager.GetActiveScene().buildIndex == 6
+        // The LoadGame scene and the boot, game-over and answer stages never allow pausing.
+        if (SceneManager.GetActiveScene().buildIndex == (int)SceneTypes.LoadGame
             || m_stateManager.CurrentState == States.Boot
             || m_stateManager.CurrentState == States.Gameover
             || m_stateManager.CurrentState == States.Answer

@@ -18,7 +18,7 @@ public class MainMenuGameMode : ChangeSceneButton
 
     protected override void PlaySE()
     {
-        SoundManager.Instance.StopBGM(0.65f);
+        SoundManager.Instance.StopBGM(GameDefine.FADE_DURATION);
         PlayStartVoice();
     }
 

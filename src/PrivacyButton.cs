@@ -47,7 +47,7 @@ public class PrivacyButton : MonoBehaviour
         m_fader.gameObject.SetActive(true);
         // The fader is activated before fading, and the scene changes only when the fade
         // completes.
-        m_fader.StartFade(ColorDefine.TRANSPARENT_BLACK, Color.black, 0.65f, ChangeScene);
+        m_fader.StartFade(ColorDefine.TRANSPARENT_BLACK, Color.black, Utility.BUTTON_FADE_DURATION, ChangeScene);
     }
 
     public void ChangeScene()

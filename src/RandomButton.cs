@@ -4,7 +4,7 @@ public class RandomButton : ChangeSceneButton
 {
     protected override void PlaySE()
     {
-        SingletonMonoBehaviour<SoundManager>.Instance.StopBGM(0.65f);
+        SingletonMonoBehaviour<SoundManager>.Instance.StopBGM(GameDefine.FADE_DURATION);
         base.PlaySE();
     }
 

@@ -50,10 +50,10 @@ public class StaireCursor : MonoBehaviour
             return;
         }
 
-        m_rate = Mathf.Min(m_rate + 100f * Time.deltaTime / m_duration, 100f);
+        m_rate = Mathf.Min(m_rate + GameDefine.MAX_PERCENTAGE * Time.deltaTime / m_duration, GameDefine.MAX_PERCENTAGE);
         UpdateVisual();
 
-        if (m_rate >= 100f)
+        if (m_rate >= GameDefine.MAX_PERCENTAGE)
         {
             m_isFinished = true;
             OnMaxRate();

@@ -43,7 +43,7 @@ public class TermsButton : MonoBehaviour {
         GameObject.Find("TimeConfigWindow(Clone)").SetActive(false);
         m_fader.gameObject.SetActive(true);
         // The terms scene loads only after the fade to black finishes.
-        m_fader.StartFade(ColorDefine.TRANSPARENT_BLACK, Color.black, 0.65f, ChangeScene);
+        m_fader.StartFade(ColorDefine.TRANSPARENT_BLACK, Color.black, Utility.BUTTON_FADE_DURATION, ChangeScene);
     }
 
     public void ChangeScene()

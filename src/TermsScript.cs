@@ -12,7 +12,7 @@ public class TermsScript : MonoBehaviour
 	[SerializeField]
 	protected SceneTypes m_sceneToLoad = SceneTypes.MainMenu;
 	[SerializeField]
-	protected float m_fadeDuration = 0.65f;
+	protected float m_fadeDuration = Utility.BUTTON_FADE_DURATION;
 
 	void Start ()
 	{

@@ -60,7 +60,7 @@ public class TimeSettingButton : MonoBehaviour
 		if (m_isUnlimited)
 		{
 			// -1 is the stored value meaning unlimited view time.
-			SingletonMonoBehaviour<GameData>.Instance.LocalData.ConfigViewDuration = -1;
+			SingletonMonoBehaviour<GameData>.Instance.LocalData.ConfigViewDuration = GameDefine.NO_LIMIT_VIEW_DURATION;
 		}
 		else
 		{

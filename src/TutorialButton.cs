@@ -12,7 +12,7 @@ public class TutorialButton : ChangeSceneButton
 	protected override void PlaySE ()
 	{
 		// BGM fades over the same 0.65 seconds as the scene fade.
-		SingletonMonoBehaviour<SoundManager>.Instance.StopBGM (0.65f);
+		SingletonMonoBehaviour<SoundManager>.Instance.StopBGM (GameDefine.FADE_DURATION);
 		base.PlaySE();
 	}
 
@@ -26,7 +26,7 @@ public class TutorialButton : ChangeSceneButton
 		
 		// Level 0 and Tutorial mode must be set before GameSetuper.Setup, which reads this
 		// LocalData.
-		SingletonMonoBehaviour<GameData>.Instance.LocalData.SelectedLevel = 0;
+		SingletonMonoBehaviour<GameData>.Instance.LocalData.SelectedLevel = GameDefine.TUTORIAL_LEVEL;
 		SingletonMonoBehaviour<GameData>.Instance.LocalData.GameMode = GameDefine.GameMode.Tutorial;
 		GameSetuper.Setup(SingletonMonoBehaviour<GameData>.Instance.LocalData);
 

@@ -49,7 +49,7 @@ public class UILevelClearWindow : MonoBehaviour {
     private int GetScoreIndex(int fileIndex) {
         // Levels are numbered from 1, eight per score file. Example: level 11 in file 1 gives slot
         // 11 - 8 - 1 = 2.
-        return GameData.Instance.LocalData.SelectedLevel - (8 * fileIndex) - 1;
+        return GameData.Instance.LocalData.SelectedLevel - (GameDefine.LEVEL_COUNT_PER_PAGE * fileIndex) - 1;
     }
 
     private ScoreData GetScoreData() {

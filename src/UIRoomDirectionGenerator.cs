@@ -12,7 +12,7 @@ public class UIRoomDirectionGenerator
         if (RoomTypeGenerator.IsDeadEndID(type))
         {
             // Dead-end IDs start at 1, so type 1 reads entry 0.
-            directions.Add(RoomTypeGenerator.DEAD_END_DIRECTION_ORDERS[type - 1]);
+            directions.Add(RoomTypeGenerator.DEAD_END_DIRECTION_ORDERS[type - RoomTypeGenerator._DEAD_END_START]);
         }
         else if (RoomTypeGenerator.IsStraightID(type))
         {
@@ -32,7 +32,7 @@ public class UIRoomDirectionGenerator
     private void AddStraightDirectionsToList(ref List<UINode.Directions> directions, int type)
     {
         // Horizontal
-        if (type == 5)
+        if (type == RoomTypeGenerator._STRAIGHT_SIDE)
         {
             directions.Add(UINode.Directions.Left);
             directions.Add(UINode.Directions.Right);
@@ -77,11 +77,11 @@ public class UIRoomDirectionGenerator
     {
         // This relies on the first four enum values being the four directions; the T-shape is all
         // four minus one.
-        for (int i = 0; i < 4; ++i)
+        for (int i = 0; i < (int)UINode.Directions.Max; ++i)
         {
             directions.Add((UINode.Directions)i);
         }
         // T IDs start at 11, so type 11 removes the direction at entry 0.
-        directions.Remove(RoomTypeGenerator.T_DIRECTION_ORDERS[type - 11]);
+        directions.Remove(RoomTypeGenerator.T_DIRECTION_ORDERS[type - RoomTypeGenerator._T_START]);
     }
 }

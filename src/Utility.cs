@@ -330,9 +330,8 @@ public static class Utility
 	public static bool IsInGameScene()
 	{
 		int current = SceneManager.GetActiveScene().buildIndex;
-		// The in-game scenes are build indices 3 and 4. This check must change if the build order
-		// changes.
-		return ( current == 3 ) || ( current == 4 );
+		// The in-game scenes are Game and Random.
+		return ( current == ( int )SceneTypes.Game ) || ( current == ( int )SceneTypes.Random );
 	}
 
 	//--------------------------------------------------------------------
@@ -345,23 +344,23 @@ public static class Utility
 		// Levels below 1 are clamped to 1.
 		var level = Mathf.Clamp( SingletonMonoBehaviour<GameData>.Instance.LocalData.SelectedLevel, 1, int.MaxValue );
 		if ( IsEditorLevel( level ) )
-			return 3000;
+			return ( int )GameDefine.CharacterID.Dog0;
 
 		// Every 8 levels form one block, and a level that is an exact multiple of 8 stays in the
 		// earlier block. For example, 1–8 give 1 and 9–16 give 2.
 		var add = 1;
-		if ( ( level % 8 ) == 0 )
+		if ( ( level % GameDefine.LEVEL_COUNT_PER_PAGE ) == 0 )
 		{
 			add = 0;
 		}
 
 		// Even blocks give 2000 and odd blocks give 1000. For example, level 8 gives block 1, so
 		// 1000, and level 9 gives block 2, so 2000.
-		var result = level / 8 + add;
+		var result = level / GameDefine.LEVEL_COUNT_PER_PAGE + add;
 		if ( ( result % 2 ) == 0 )
-			return 2000;
+			return ( int )GameDefine.CharacterID.Male0;
 
-		return 1000;
+		return ( int )GameDefine.CharacterID.Female0;
 	}
 	
 	/// <summary>

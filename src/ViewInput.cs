@@ -145,7 +145,7 @@ public class ViewInput : MonoBehaviour
 	{
 		var viewingState = Utility.FindGameStateManager().GetState( GameStateManager.States.Viewing ) as ViewingState;
 		// Each completed gaze adds 10 seconds of remaining time.
-		viewingState.AddTime( 10.0f );	// 回復処理
+		viewingState.AddTime( GameDefine.TIME_RECOVERY_AMOUNT );	// 回復処理
 		m_target.GetComponent<Item>().OnWatched();
 		// The target is cleared so the next look always starts a fresh gauge.
 		m_target = null;

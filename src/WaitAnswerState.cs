@@ -78,7 +78,7 @@ public class WaitAnswerState : IState<GameStateManager.States>
             camera.gameObject.transform.localRotation = Quaternion.identity;
 
             //Reduce Frame Count
-            Utility.AdjustFrameRate( 17 );  //Approximately 30fps
+            Utility.AdjustFrameRate( GameDefine.SLOW_FPS );  //Approximately 30fps
 		
         }
 
@@ -138,7 +138,7 @@ public class WaitAnswerState : IState<GameStateManager.States>
     public override void OnExit(GameStateManager.States nextState)
     {
         //Return to original FPS
-        Utility.AdjustFrameRate( 60 );    //Back to 60fps
+        Utility.AdjustFrameRate( GameDefine.FPS );    //Back to 60fps
 
         m_messageText.transform.parent.gameObject.SetActive( false );
     }

@@ -178,7 +178,7 @@ public class WaitInputState : IState<GameStateManager.States>
     {
         m_messageText.transform.parent.gameObject.SetActive( false );
         m_cursor.SetActive( false );
-        Utility.AdjustFrameRate( 60 ); 
+        Utility.AdjustFrameRate( GameDefine.FPS ); 
     }
 
     /// <summary>
@@ -268,7 +268,7 @@ public class WaitInputState : IState<GameStateManager.States>
         Manager.ChangeState(GameStateManager.States.Fading);
 
         //Return to original FPS
-        Utility.AdjustFrameRate( 60 );    //Back to 60fps
+        Utility.AdjustFrameRate( GameDefine.FPS );    //Back to 60fps
     }
 
     void UpdateFps()
@@ -286,7 +286,7 @@ public class WaitInputState : IState<GameStateManager.States>
             if( rotationRate > 1.0f )
             {
                 m_isSlowDown = false;
-                Utility.AdjustFrameRate( 60 );
+                Utility.AdjustFrameRate( GameDefine.FPS );
             }
         }
         else
@@ -298,7 +298,7 @@ public class WaitInputState : IState<GameStateManager.States>
                 {
                     m_slowDownTimer = 0.0f;
                     m_isSlowDown = true;
-                    Utility.AdjustFrameRate(17);
+                    Utility.AdjustFrameRate(GameDefine.SLOW_FPS);
                 }
             }
             else
