@@ -159,7 +159,7 @@ public class AnswerState : IState<GameStateManager.States>
 		m_subtitleTable = new CSVReader("//", false);
 		m_subtitleTable.Load(Utility.GetMessageTablePath() + _SUBTITLE_FILE_NAME);
 
-		m_answerMenu = GameObject.Instantiate(m_answerUIPrefab) as AnswerMenu;
+		m_answerMenu = GameObject.Instantiate(m_answerUIPrefab);
 	}
 
 	void DisableUnusedObjects()
@@ -258,7 +258,7 @@ public class AnswerState : IState<GameStateManager.States>
 		int startIndex = m_pathIndex - 1;
 
 		Vector3 adventurerPosition = m_grid.GetCell(m_mapGenerator.PathList[startIndex]).Room.GetAdventurerPosition();
-		m_adventurere = GameObject.Instantiate(m_adventurerePrefab, adventurerPosition, Quaternion.identity) as Adventurere;
+		m_adventurere = GameObject.Instantiate(m_adventurerePrefab, adventurerPosition, Quaternion.identity);
 
 		Vector3 lookAtPosition = m_grid.GetCell(m_mapGenerator.PathList[startIndex + 1]).Room.transform.position;
 		m_adventurere.transform.LookAt(lookAtPosition);
@@ -433,7 +433,7 @@ public class AnswerState : IState<GameStateManager.States>
 		m_stateCount++;
 		// Plays the voice below Count_3 for each step, which relies on the count voices being
 		// consecutive, counting down, in SoundManager.VoiceType.
-		m_soundManager.PlayVoice((SoundManager.VoiceType)(SoundManager.VoiceType.Count_3 - m_stateCount));
+		m_soundManager.PlayVoice(SoundManager.VoiceType.Count_3 - m_stateCount);
 	}
 
 	Vector3 CalculateCameraPosition()

@@ -37,7 +37,7 @@ public class ItemCreator : MonoBehaviour {
     void PlaceItem(int index, Transform childTransform) {
         // This index must match the one used when recording, since replay looks the placement up
         // by it.
-        var item = Instantiate(ItemManager.Instance.GrabItemPrefab(this, index), childTransform.position, childTransform.rotation) as GameObject;
+        var item = Instantiate(ItemManager.Instance.GrabItemPrefab(this, index), childTransform.position, childTransform.rotation);
         Item itemClass = item.GetComponent<Item>();
 
         Room.AddItemTypeToList(itemClass.Type);

@@ -225,8 +225,7 @@ public class LevelButtonRoot : MonoBehaviour
         // Levels are numbered from 1 (0 is the tutorial), so with 8 levels a page, levels 0 to 8
         // map to page 0 and levels 9 to 16 map to page 1.
         int level = Mathf.Clamp(GameData.Instance.LocalData.SelectedLevel - 1, 0, int.MaxValue);
-        int page = Mathf.RoundToInt(level / GameDefine.LEVEL_COUNT_PER_PAGE);
-        return page;
+        return Mathf.RoundToInt(level / GameDefine.LEVEL_COUNT_PER_PAGE);
     }
 
     void ChangeMultiplePages(int pageNumber)

@@ -438,8 +438,7 @@ public class Map2D : MonoBehaviour
 	/// <param name="index">The index.</param>
 	public void PopupRoom(Point index)
 	{
-		MapTile2D tile = GetTile(index);
-		tile.Popup();
+		GetTile(index).Popup();
 	}
 
 	/// <summary>

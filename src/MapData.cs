@@ -175,9 +175,8 @@ public class MapData {
             switch ( strings[mIndex][0] ) {
                 case _TAG_LOCATOR:
                     hasCameraLocator = true;
-                    string locator = strings[mIndex].Substring(1);
                     // The ID after the tag letter must be an integer, or int.Parse throws.
-                    cameraLocatorID = int.Parse(locator);
+                    cameraLocatorID = int.Parse(strings[mIndex].Substring(1));
                     // Counted per tag, so two 'v' tags in one cell add two views.
                     m_numberOfViews++;
                     break;
@@ -194,8 +193,7 @@ public class MapData {
                 case _TAG_UNIQUE:
                     if( IsUniqueEnabled ) {
                         hasUniqueObject = true;
-                        string unique = strings[mIndex].Substring(1);
-                        uniqueObjectID = int.Parse(unique);
+                        uniqueObjectID = int.Parse(strings[mIndex].Substring(1));
                     }
                     break;
 
@@ -213,8 +211,7 @@ public class MapData {
             }
         }
 
-        CellData cellData = new CellData (type, hasCameraLocator, targetType, hasUniqueObject, isFlippedFloor, cameraLocatorID, uniqueObjectID, ghostLocatorID);
-        return cellData;
+        return new CellData (type, hasCameraLocator, targetType, hasUniqueObject, isFlippedFloor, cameraLocatorID, uniqueObjectID, ghostLocatorID);
     }
 
     public CellData AutoMazeConverter( AutoMazeNode node) {
@@ -230,8 +227,7 @@ public class MapData {
         if (node.view_id != -1) m_numberOfViews++;
 
         // The unique ID is always 0 here and the floor is never flipped for generated mazes.
-        CellData cellData = new CellData (type, node.view_id != -1, targetType, node.is_unique, false, node.view_id, 0, node.ghost_id);
-        return cellData;
+        return new CellData (type, node.view_id != -1, targetType, node.is_unique, false, node.view_id, 0, node.ghost_id);
     }
 
     private int GetRoomTypeOfAutoMaze(AutoMazeNode node) {
@@ -287,8 +283,7 @@ public class MapData {
             // Mirroring the column alone would leave the room's doors facing the old way, so the
             // type is mirrored too.
             Debug.Log( "GetLocatorId: ID = " + data );
-            RoomTypeGenerator roomTypeGenerator = new RoomTypeGenerator();
-            return roomTypeGenerator.GetMirrorRoomID ( int.Parse(data) );
+            return new RoomTypeGenerator().GetMirrorRoomID ( int.Parse(data) );
         }
         else {
             return int.Parse(data);

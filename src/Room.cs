@@ -397,8 +397,7 @@ public class Room : MonoBehaviour
 
 	public Vector3 GetAdventurerPosition()
 	{
-		Vector3 pos = m_transform.position;
-		return pos;
+		return m_transform.position;
 	}
 
 	public void AddItemTypeToList(Item.ItemTypes toAdd)

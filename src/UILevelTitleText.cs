@@ -6,8 +6,7 @@ public class UILevelTitleText : UIMainMenuText
 
 	void Start()
 	{
-		Text text = GetComponent<Text> ();
-		text.text = LevelSelectButton.CreateLevelText (SingletonMonoBehaviour<GameData>.Instance.LocalData.SelectedLevel, m_messageType);
+		GetComponent<Text> ().text = LevelSelectButton.CreateLevelText (SingletonMonoBehaviour<GameData>.Instance.LocalData.SelectedLevel, m_messageType);
 		// The text is set once on start, so the component removes itself afterwards.
 		Destroy (this);
 	}

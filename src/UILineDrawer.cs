@@ -76,8 +76,7 @@ public class UILineDrawer : MonoBehaviour
 	public void UpdateSize(Vector3 position)
 	{
 		Vector3 diff = position - m_startPosition;
-		Vector2 newSize = new Vector2(diff.magnitude, m_lineWidth);
-		m_transform.sizeDelta = newSize;
+		m_transform.sizeDelta = new Vector2(diff.magnitude, m_lineWidth);
 
 		// A left-middle pivot lets the width grow from the start point, so the line rotates about
 		// its start node.

@@ -254,8 +254,7 @@ public class UINode : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHa
 
 	private string CreateRoomTypeString()
 	{
-		RoomTypeGenerator	generator = new RoomTypeGenerator();
-		return generator.GetRoomID(m_lines).ToString();
+		return new RoomTypeGenerator().GetRoomID(m_lines).ToString();
 	}
 
 	#region Data Manipulation

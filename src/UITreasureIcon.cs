@@ -26,7 +26,7 @@ public class UITreasureIcon : MonoBehaviour {
         // least three sprites.
         int index = Mathf.Clamp((int)mode, 0, 2);
 
-        m_image = ((Image)transform.GetChild(0).GetComponent<Image>());
+        m_image = transform.GetChild(0).GetComponent<Image>();
         m_image.sprite = m_images[index];
 
         SoundManager.Instance.PlayVoice(SoundManager.VoiceType.Treasure);

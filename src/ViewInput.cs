@@ -44,8 +44,7 @@ public class ViewInput : MonoBehaviour
 
 		// 命中判定
 		RaycastHit hitInfo;
-		var isHit = Physics.Raycast( ray, out hitInfo );
-		if ( !isHit )
+		if ( !Physics.Raycast( ray, out hitInfo ) )
 		{
 			OnNoTarget();
 			return;

@@ -363,7 +363,7 @@ public class ViewingState : IState<GameStateManager.States>
         {
             ++m_bgmStep;
 
-            SoundManager.Instance.PlayBGM((SoundManager.BGMType)(SoundManager.BGMType.Play0 + m_bgmStep), _BGM_FADE_DURATION, true);
+            SoundManager.Instance.PlayBGM(SoundManager.BGMType.Play0 + m_bgmStep, _BGM_FADE_DURATION, true);
         }
     }
 
@@ -382,7 +382,7 @@ public class ViewingState : IState<GameStateManager.States>
         {
             // Relies on the VoiceType enum listing Countdown_1 onward in the same order as
             // _COUNT_DOWN_TIMES.
-            SoundManager.VoiceType type = (SoundManager.VoiceType)(SoundManager.VoiceType.Countdown_1 + m_countDown);
+            SoundManager.VoiceType type = SoundManager.VoiceType.Countdown_1 + m_countDown;
             SoundManager.Instance.PlayVoice(type);
             m_countDown--;
         }

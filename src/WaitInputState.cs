@@ -163,9 +163,7 @@ public class WaitInputState : IState<GameStateManager.States>
 
     string GetMessageText()
     {
-        GameData data = SingletonMonoBehaviour<GameData>.Instance;
-
-        return data.LocalData.IsTimeTrial
+        return SingletonMonoBehaviour<GameData>.Instance.LocalData.IsTimeTrial
             ? Singleton<TableManager>.Instance.MessageTable.GetMessage( MessageDataTable.MessageType.TimeTrialDescription)    //Time Trial message
             : Singleton<TableManager>.Instance.MessageTable.GetMessage( MessageDataTable.MessageType.LookUp); //Normal
     }
