@@ -12,7 +12,7 @@ using Mode = GameDefine.GameMode;
 using States = GameStateManager.States;
 using Voice = SoundManager.VoiceType;
 
-/// <summary>Jobs 19 answer, 20 result, 21 answer camera, 27 tutorial subtitles, 2 title, 28 FPS and particles.</summary>
+/// <summary>Answer, result, answer camera, tutorial subtitles, title, FPS and particles.</summary>
 public class AnswerResultTests
 {
     class Round

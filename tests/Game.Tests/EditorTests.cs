@@ -9,7 +9,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 22–25: the map editor, laid out as far as its scripts look things up. It writes under
+/// The map editor, laid out as far as its scripts look things up. It writes under
 /// Assets/..., so every test runs in a scratch copy.
 /// </summary>
 public class EditorTests

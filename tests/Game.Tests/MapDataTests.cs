@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 using V = SoundManager.VoiceType;
 
-/// <summary>Jobs 11 save data, 12 level map, 13 answer route, 15 items, 26 room growth; shipped maps, CSV, LevelData.</summary>
+/// <summary>Save data, level map, answer route, items, room growth; shipped maps, CSV, LevelData.</summary>
 public class MapDataTests
 {
     const float Spacing = 2f;
@@ -169,7 +169,7 @@ public class MapDataTests
         Assert.Equal(uniques.Count, uniques.Distinct().Count());
     }
 
-    // ----- job 12: build a level map
+    // ----- build a level map
 
     [Theory]
     [InlineData(16, GameDefine.GameMode.Normal)]
@@ -226,7 +226,7 @@ public class MapDataTests
         Assert.Equal(2, data.NumberOfViews);
     }
 
-    // ----- job 13: answer route
+    // ----- answer route
 
     /// <summary>Forward first, then per step Forward or a turn and Forward; the last Forward gives way to Goal.</summary>
     static List<V> SpokenTurns(List<Point> path)
@@ -311,7 +311,7 @@ public class MapDataTests
         Assert.Null(table.GetData(table.Count));
     }
 
-    // ----- job 11: save data
+    // ----- save data
 
     /// <summary>A fresh boot reading the save folder of the run before.</summary>
     static void Reboot(string persistent)
@@ -383,7 +383,7 @@ public class MapDataTests
         Assert.Equal(2, Host.Errors.Count(e => e.Contains("Read File Id Error")));
     }
 
-    // ----- job 15: items
+    // ----- items
 
     /// <summary>Builds level 5 with items; gives "x,y slot:type" for each placed item, in placement order.</summary>
     static List<string> PlaceItems(LocalData.MapObjectRecordMode mode, int seed)
@@ -461,7 +461,7 @@ public class MapDataTests
         Host.AssertNoErrors();
     }
 
-    // ----- job 26: random room growth
+    // ----- random room growth
 
     [Fact]
     public void RandomRoomsGrowFromTheStartTileOntoOpenConnectorsUntilNoneFits()

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using UnityEngine.VR;
 using Xunit;
 
-/// <summary>Jobs 6-10: language, view time, first-time tips, how-to windows, terms and web.</summary>
+/// <summary>Language, view time, first-time tips, how-to windows, terms and web.</summary>
 public class MenuOptionTests
 {
     /// <summary>A device language the code does not list (the stand-in names only four).</summary>
@@ -30,7 +30,7 @@ public class MenuOptionTests
         return fader;
     }
 
-    // ---- Job 6: language ----
+    // ---- Language ----
 
     static (LanguageOptionButton option, Button jp, Button eg, Text lookUp) LayOutLanguageMenu(GameDefine.Languages language)
     {
@@ -102,7 +102,7 @@ public class MenuOptionTests
         Host.AssertNoErrors();
     }
 
-    // ---- Job 7: view-time setting ----
+    // ---- View-time setting ----
 
     static MenuTimeSetting LayOutTimeSetting(float stored, out Text text, out RectTransform arrow)
     {
@@ -206,7 +206,7 @@ public class MenuOptionTests
         Host.AssertNoErrors();
     }
 
-    // ---- Job 8: first-time tips ----
+    // ---- First-time tips ----
 
     [Fact]
     public void FirstTimeTipsWindowComesAfterTheFadeAndClosingItSavesTheFlag()
@@ -255,7 +255,7 @@ public class MenuOptionTests
         Assert.False(Host.Boot().SystemData.IsFirstTime);
     }
 
-    // ---- Job 9: how-to and menu windows ----
+    // ---- How-to and menu windows ----
 
     [Fact]
     public void HowToArrowsTurnPagesOneToThreeWithTheirButtons()
@@ -390,7 +390,7 @@ public class MenuOptionTests
         }
     }
 
-    // ---- Job 10: terms, privacy, web ----
+    // ---- Terms, privacy, web ----
 
     [Theory]
     [InlineData(typeof(TermsButton), SceneTypes.Terms)]

@@ -8,7 +8,7 @@ using UnityEngine.UI.Extensions;
 using Xunit;
 
 /// <summary>
-/// Jobs 3-5: the level pages, playing a level in a mode, and the random, automatic maze,
+/// The level pages, playing a level in a mode, and the random, automatic maze,
 /// tutorial and endless buttons; then the rules they rest on.
 /// </summary>
 public class MenuPlayTests

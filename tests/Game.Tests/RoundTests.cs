@@ -9,7 +9,7 @@ using States = GameStateManager.States;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// Jobs 14 (round flow), 16 (ghost), 17 (skip a view), 18 (pause) in the game scene built from a
+/// Round flow, ghost, skipping a view and pause in the game scene built from a
 /// shipped level map, and the state rules the round rests on.
 /// </summary>
 public class RoundTests

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>Job 1: the start, as examples/Player lays out the boot scene.</summary>
+/// <summary>The start, as examples/Player lays out the boot scene.</summary>
 public class StartTests
 {
     static GameBoot LayOutBoot(bool benchmark, SystemLanguage language)
