@@ -168,8 +168,8 @@ public class GameStateManager : MonoBehaviour
         Transform rootTr = Utility.FindInGameUI().transform.GetChild(0);
         pauseUI.SetParent(rootTr);
         pauseUI.ResetLocal();
-        InGameUI iUI = GameObject.FindGameObjectWithTag("InGameUI").GetComponent<InGameUI>();
-        iUI.ResetGauge(true);
+        InGameUI inGameUI = GameObject.FindGameObjectWithTag("InGameUI").GetComponent<InGameUI>();
+        inGameUI.ResetGauge(true);
         // Stops Update until something else re-enables this component, so no states advance while
         // paused.
         enabled = false;
